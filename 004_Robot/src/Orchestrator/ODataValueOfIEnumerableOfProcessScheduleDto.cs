@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace OrchestratorCommon.Orchestrator
+{
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "10.5.2.0 (Newtonsoft.Json v12.0.0.0)")]
+    public class ODataValueOfIEnumerableOfProcessScheduleDto 
+    {
+        [JsonProperty("value", Required = Required.Default, NullValueHandling = NullValueHandling.Ignore)]
+        public System.Collections.Generic.ICollection<ProcessScheduleDto> Value { get; set; }
+    
+    }
+
+}

@@ -1,0 +1,15 @@
+using System = global::System;
+
+namespace OrchestratorCommon.Orchestrator
+{
+[System.CodeDom.Compiler.GeneratedCode("NSwag", "13.13.2.0 (NJsonSchema v10.5.2.0 (Newtonsoft.Json v12.0.0.0))")]
+public interface IPermissionsClient
+{
+    /// <summary>
+    /// Get permissions.
+    /// </summary>
+    /// <returns>Success</returns>
+    /// <exception cref="ODataException">A server side error occurred.</exception>
+    System.Threading.Tasks.Task<ODataValueOfIEnumerableOfPermissionDto> GetAsync(string expand = null, string filter = null, string select = null, string orderby = null, int? top = null, int? skip = null, bool? count = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken));
+}
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace PermissionService.Dto
+{
+    public class ActionResource
+    {
+        [JsonProperty("action")]
+        public string Action { get; set; }
+
+        [JsonProperty("resource")]
+        public string Resource { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace PermissionService.Dto
+{
+    public class AuthorizationResponse: ActionResource
+    {
+        [JsonProperty("auth")]
+        public Access Auth { get; set; }
+    }
+}

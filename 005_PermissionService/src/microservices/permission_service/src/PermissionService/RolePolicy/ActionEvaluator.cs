@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PermissionService.RolePolicy
+{
+    public static class ActionEvaluator
+    {
+        /// <summary>
+        /// Evaluate if a Role's action list contains the target action
+        /// </summary>
+        /// <param name="action">Action IList extracted from Role</param>
+        /// <param name="targetAction">Target Action for Role to validate</param>
+        /// <returns>true if action matches</returns>
+        public static bool EvaluateAction(IList<string> action, string targetAction)
+        {
+            return action.Any(a => PrefixEvaluator.IsPrefixOf(a, targetAction));
+        }
+    }
+}

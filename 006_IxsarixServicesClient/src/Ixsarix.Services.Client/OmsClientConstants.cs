@@ -1,0 +1,7 @@
+namespace OmsClient
+{
+    public static class OmsClientConstants
+    {
+        public static string InsightsServiceName = "insights";
+    }
+}

@@ -1,0 +1,10 @@
+namespace InsightsProvisioning.OMS
+{
+    public enum ServiceStatus
+    {
+        Enabled,
+        Disabled,
+        Updating,
+        Failed
+    }
+}

@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+#nullable enable
+namespace InsightsPortal.DataAccess
+{
+    public interface IDataAccessor
+    {
+        Task<string> ExecuteQueryAsync(QueryCommand queryCommand);
+
+        Task<bool> ExecuteNonQueryAsync(QueryCommand queryCommands);
+    }
+}
+#nullable disable

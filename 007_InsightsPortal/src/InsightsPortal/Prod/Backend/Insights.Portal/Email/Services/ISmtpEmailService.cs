@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+using InsightsPortal.Email.Models;
+using System.Collections.Generic;
+
+#nullable enable
+namespace InsightsPortal.Email.Services
+{
+    public interface ISmtpEmailService
+    {
+        Task SendEmailsAsync(List<SmtpEmail> smtpEmail);
+    }
+}

@@ -1,0 +1,9 @@
+namespace UiPath.Insights.Setup.ServiceAccess.Dto
+{
+    public enum TokenExpiration
+    {
+        Sliding = 0,
+
+        Absolute = 1
+    }
+}
