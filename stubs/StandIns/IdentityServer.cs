@@ -6,6 +6,7 @@ namespace StandIns
         public static void Map(WebApplication app)
         {
             IdentityClientsApi.Map(app);
+            IdentityDirectoryApi.Map(app);
         }
     }
 }
