@@ -42,7 +42,7 @@ namespace InsightsPortal
         /// <param name="action">Action</param>
         /// <param name="resourceSuffix">Optional resource suffix</param>
         /// <returns>True if authorized, false otherwise</returns>
-        public virtual async Task<Boolean> IsAuthorizedAsync(string accountId, string tenantId, Guid userId, string action, string resourceSuffix)
+        public virtual async Task<Boolean> IsAuthorizedAsync(string accountId, string tenantId, Guid userId, string action, string resourceSuffix = null)
         {
             var request = new AuthorizationRequest()
             {

@@ -92,7 +92,7 @@ namespace InsightsPortal
 
                     // Actual instability, avoid on SF at least for now
 #pragma warning disable CA1416
-                    if (!CloudUtils.IsServiceFabric())
+                    if (!CloudUtils.IsServiceFabric() && OperatingSystem.IsWindows())
                     {
                         logging.AddEventLog();
                     }

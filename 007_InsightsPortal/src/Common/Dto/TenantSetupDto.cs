@@ -10,6 +10,6 @@ namespace InsightsPortal.DTO
     {
         [JsonProperty("tenantStatus")]
         [JsonConverter(typeof(StringEnumConverter))]
-        public Provisioning.ServiceInstanceStatus Status { get; set; }
+        public global::Provisioning.ServiceInstanceStatus Status { get; set; }
     }
 }

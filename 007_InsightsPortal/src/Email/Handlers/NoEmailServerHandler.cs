@@ -1,5 +1,4 @@
 using Common.Telemetry;
-using InsightsPortal.Email.Entities;
 using InsightsPortal.Email.Models;
 using Microsoft.Extensions.Configuration;
 using System.Threading.Tasks;

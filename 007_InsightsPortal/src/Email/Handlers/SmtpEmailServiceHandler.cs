@@ -1,5 +1,4 @@
 using Common.Telemetry;
-using InsightsPortal.Email.Entities;
 using InsightsPortal.Email.Helpers;
 using InsightsPortal.Email.Models;
 using InsightsPortal.Email.Services;

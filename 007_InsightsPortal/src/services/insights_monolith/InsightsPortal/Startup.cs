@@ -230,6 +230,7 @@ namespace InsightsPortal
             {
                 options.Authority = identityEndpoint;
                 options.Audience = Configuration["Cis:Implicit:scope"];
+                options.RequireHttpsMetadata = UseSsl;
                 options.TokenValidationParameters = new Microsoft.IdentityModel.Tokens.TokenValidationParameters
                 {
                     ValidateLifetime = true,
@@ -263,7 +264,7 @@ namespace InsightsPortal
 
             services.AddAuthorization(options =>
             {
-                options.AddPolicy(name: PolicyAuthorizeAttribute.DefaultPolicyName, configurePolicy:
+                options.AddPolicy(name: PolicyAuthorizeAttribute.DefaultPolicyName, policy:
                 new AuthorizationPolicyBuilder()
                     .AddRequirements(new PolicyResourceRequirement("insights"))
                     .Build());
@@ -608,8 +609,6 @@ namespace InsightsPortal
             {
                 services.AddQuartz(q =>
                 {
-                    q.UseMicrosoftDependencyInjectionScopedJobFactory();
-
                     if (!Configuration["BackgroundJobs:TelemetryJobEnabled"].IsNullOrEmpty() && bool.Parse(Configuration["BackgroundJobs:TelemetryJobEnabled"]))
                     {
                         AddQuartzJob<TelemetryJob>(q, "TelemetryJob", Configuration["BackgroundJobs:TelemetryJobCron"]);

@@ -1,7 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using InsightsPortal.AuthZ.Checks;
-using InsightsPortal.AuthZ.Portal;
 
 namespace InsightsPortal.CIS
 {
