@@ -142,7 +142,7 @@ namespace InsightsPortal.MetadataContext
                     insertCommand.AddParameter(DbType.String, tenantId);
                     insertCommand.AddParameter(DbType.String, queueMetadataEntry.QueueName);
                     insertCommand.AddParameter(DbType.Double, queueMetadataEntry.QueueTimeInMinutes);
-                    insertCommand.AddParameter(DbType.Double, queueMetadataEntry.CostPerHour, isLastParameter: true);
+                    insertCommand.AddParameter(DbType.Double, queueMetadataEntry.CostPerHour);
                     insertCommand.AddParameter(DbType.Double, queueMetadataEntry.Field1Value);
                     insertCommand.AddParameter(DbType.Double, queueMetadataEntry.Field2Value);
                     insertCommand.AddParameter(DbType.Double, queueMetadataEntry.Field3Value);
@@ -176,7 +176,7 @@ namespace InsightsPortal.MetadataContext
                     insertCommand.AddParameter(DbType.String, tenantId);
                     insertCommand.AddParameter(DbType.String, processMetadataEntry.ProcessName);
                     insertCommand.AddParameter(DbType.Double, processMetadataEntry.ProcessTimeInMinutes);
-                    insertCommand.AddParameter(DbType.Double, processMetadataEntry.CostPerHour, isLastParameter: true);
+                    insertCommand.AddParameter(DbType.Double, processMetadataEntry.CostPerHour);
                     insertCommand.AddParameter(DbType.Double, processMetadataEntry.Field1Value);
                     insertCommand.AddParameter(DbType.Double, processMetadataEntry.Field2Value);
                     insertCommand.AddParameter(DbType.Double, processMetadataEntry.Field3Value);

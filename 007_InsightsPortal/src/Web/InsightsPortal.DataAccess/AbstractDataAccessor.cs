@@ -4,6 +4,7 @@ using Microsoft.ApplicationInsights.DataContracts;
 using Newtonsoft.Json;
 using System.Data;
 using System.Data.Common;
+using Polly;
 
 namespace InsightsPortal.DataAccess;
 
@@ -41,9 +42,11 @@ public abstract class AbstractDataAccessor : IDataAccessor
         try
         {
             var stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            DbCommand command = null;
             var result = await retryPolicy.ExecuteAsync<object>(async () =>
             {
-                DbCommand command = this.GetCommand(conn);
+                command?.Parameters.Clear(); // a parameter belongs to one command at a time
+                command = this.GetCommand(conn);
                 command.CommandText = AppendQueryTag(queryText);
 
                 if (parameters != null)

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.Data;
 using InsightsPortal.DataAccess;
+using SchemaType = InsightsPortal.DataAccess.SchemaType;
 
 namespace InsightsPortal.JsonCustomFields
 {
@@ -90,7 +91,7 @@ ORDER BY ProcessName, FieldName";
                 queueJsonDataFieldName = "ANALYTICSDATA";
                 queueJsonFieldName = "ANALYTICSFIELDS";
             }
-            else if (queueJsonType == QueueJsonType.OUTPUTDATA)
+            else if (queueJsonType == QueueJsonType.OUTPUT)
             {
                 queueJsonDataFieldName = "OUTPUT";
                 queueJsonFieldName = "OUTPUTFIELDS";

@@ -1,0 +1,8 @@
+namespace InsightsPortal.JsonCustomFields
+{
+    public enum JsonEtlStatus
+    {
+        Processing,
+        Ready
+    }
+}

@@ -1,0 +1,8 @@
+namespace InsightsPortal.JsonCustomFields
+{
+    public enum JsonObjectType
+    {
+        ROBOTLOG,
+        QUEUE
+    }
+}

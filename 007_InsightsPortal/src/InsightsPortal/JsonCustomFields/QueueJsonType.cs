@@ -1,0 +1,9 @@
+namespace InsightsPortal.JsonCustomFields
+{
+    public enum QueueJsonType
+    {
+        SPECIFICDATA,
+        ANALYTICSDATA,
+        OUTPUT
+    }
+}

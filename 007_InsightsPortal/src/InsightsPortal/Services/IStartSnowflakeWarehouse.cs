@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace InsightsPortal.Services
+{
+    public interface IStartSnowflakeWarehouse
+    {
+        Task StartWarehouse(string tenantId);
+    }
+}

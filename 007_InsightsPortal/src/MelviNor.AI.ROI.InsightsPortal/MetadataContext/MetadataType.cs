@@ -1,0 +1,8 @@
+namespace InsightsPortal.MetadataContext
+{
+    public enum MetadataType
+    {
+        ProcessMetadata,
+        QueueMetadata
+    }
+}
