@@ -5,6 +5,8 @@ namespace InsightsProvisioning.OMS
         Enabled,
         Disabled,
         Updating,
-        Failed
+        Failed,
+        Creating,
+        Provisioning
     }
 }
