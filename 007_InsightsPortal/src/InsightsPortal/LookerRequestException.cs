@@ -1,6 +1,6 @@
 using System;
 
-namespace InsightsPortal
+namespace LookerCommon
 {
     public class LookerRequestException : Exception
     {

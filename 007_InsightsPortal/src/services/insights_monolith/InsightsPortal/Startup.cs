@@ -173,7 +173,7 @@ namespace InsightsPortal
             services.AddSingleton<Util.Telemetry.ITelemetryClient, Util.Telemetry.AppInsightsTelemetryClient>();
             services.AddSingleton<Common.Telemetry.IInsightsTelemetryClient, Util.Telemetry.AppInsightsTelemetryClient>();
 
-            services.AddSingleton<LookerCommon.TransientErrorPolicy>();
+            services.AddSingleton<InsightsProvisioning.Common.TransientErrorPolicy>();
 
             services.AddScoped<ApiHelpers>();
             services.AddScoped<AuthorizationHelper>();

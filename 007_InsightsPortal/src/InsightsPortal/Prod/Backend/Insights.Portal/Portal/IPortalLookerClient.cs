@@ -1,14 +1,12 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Common.SecretsStore;
 using Common.Telemetry;
 using Common.Util;
 using LookerCommon;
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Http;
-using InsightsPortal.Configuration;
 
 namespace InsightsPortal
 {
