@@ -43,10 +43,10 @@ namespace PermissionService.Controllers
         [ProducesResponseType(500)]
         public async Task<ActionResult<AuthorizationResponse>> UserHasAccess([FromBody] AuthorizationRequest request)
         {
-            bool granted = _authCheckers.Select(checker => checker.IsGrantedAsync(
+            bool granted = await _authCheckers.ToAsyncEnumerable().AllAsync(async (checker, _) => await checker.IsGrantedAsync(
                 request.UserId,
                 request.Action,
-                request.Resource).Result).All(b => b);
+                request.Resource));
 
             var response = new AuthorizationResponse
             {
@@ -54,7 +54,7 @@ namespace PermissionService.Controllers
                 Action = request.Action,
                 Auth = granted ? Access.Allow : Access.Deny
             };
-            Activity.Current.AddTag(TelemetryResponse, response);
+            Activity.Current?.AddTag(TelemetryResponse, response);
             _telemetry.LogInformation($"Auth request for user {request.UserId} for {request.Action} is {response.Auth}");
             _telemetry.TrackMetric($"Auth{response.Auth}", 1);
 
@@ -80,13 +80,13 @@ namespace PermissionService.Controllers
             [FromHeader(Name = "X-UiPath-Internal-TenantId")] Guid tenantId,
             [FromBody] AuthorizationRequest request)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
             var constructedResource = $"{serviceType}/{organizationId}/{tenantId}{(request.Resource.StartsWith('/') ? "" : "/")}{request.Resource}";
-            bool granted = _authCheckers.Select(checker => checker.IsGrantedAsync(
+            bool granted = await _authCheckers.ToAsyncEnumerable().AllAsync(async (checker, _) => await checker.IsGrantedAsync(
                 request.UserId,
                 request.Action,
-                constructedResource).Result).All(b => b);
+                constructedResource));
 
             var response = new AuthorizationResponse
             {
@@ -94,7 +94,7 @@ namespace PermissionService.Controllers
                 Action = request.Action,
                 Auth = granted ? Access.Allow : Access.Deny
             };
-            Activity.Current.AddTag(TelemetryResponse, response);
+            Activity.Current?.AddTag(TelemetryResponse, response);
             _telemetry.LogInformation($"Auth request for user {request.UserId} for {request.Action} is {response.Auth}");
             _telemetry.TrackMetric($"Auth{response.Auth}", 1);
 

@@ -72,8 +72,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(typeof(IEnumerable<UserDto>), StatusCodes.Status503ServiceUnavailable)]
         public async Task<ActionResult<IEnumerable<UserDto>>> GetUsers(Guid organizationId, Guid tenantId)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting GetUsers for '{organizationId}/{tenantId}'");
 
@@ -120,8 +120,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(typeof(UserDto), StatusCodes.Status503ServiceUnavailable)]
         public async Task<ActionResult<UserDto>> GetUser(Guid organizationId, Guid tenantId, Guid id)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting GetUser for '{organizationId}/{tenantId}/{id}'");
 
@@ -167,8 +167,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(StatusCodes.Status503ServiceUnavailable)]
         public async Task<ActionResult<UserDto>> UpdateUser(Guid organizationId, Guid tenantId, Guid id, UserDto userDto)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting GetUser for '{organizationId}/{tenantId}/{id}'");
 
@@ -227,8 +227,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(typeof(UserDto), StatusCodes.Status503ServiceUnavailable)]
         public async Task<ActionResult<UserDto>> CreateUser(Guid organizationId, Guid tenantId, UserDto userDto)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
             _telemetry.LogInformation($"Starting CreateUser for user {userDto.Id} in tenant {tenantId}");
 
             var userAndCreated = await InternalCreateUser(organizationId, tenantId, userDto);
@@ -275,8 +275,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(typeof(UserDto[]), StatusCodes.Status503ServiceUnavailable)]
         public async Task<ActionResult<UserDto[]>> BulkCreateUser(Guid organizationId, Guid tenantId, UserDto[] userDtos)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
             _telemetry.LogInformation($"Starting BulkCreateUser for users {String.Join(',', userDtos.Select(u => u.Id).ToList())} in tenant {tenantId}");
 
             var userList = new List<User>();
@@ -411,8 +411,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(StatusCodes.Status500InternalServerError)]
         public async Task<IActionResult> DeleteUser(Guid organizationId, Guid tenantId, Guid id)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting CreateUser for '{organizationId}/{tenantId}/{id}'");
 
@@ -463,8 +463,8 @@ namespace PermissionService.Controllers
         [ProducesResponseType(StatusCodes.Status503ServiceUnavailable)]
         public async Task<IActionResult> BulkDeleteUser(Guid organizationId, Guid tenantId, [FromBody] Guid[] ids)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting BulkDeleteUser for users {String.Join(',', ids)} in tenant {tenantId}");
 

@@ -69,8 +69,8 @@ namespace PermissionService.Controllers
         [Authorize(AuthenticationSchemes = "CIS")]
         public async Task<ActionResult<IEnumerable<RoleDto>>> GetRoles(Guid organizationId, Guid tenantId)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting GetRoles for '{organizationId}/{tenantId}'");
 
@@ -109,8 +109,8 @@ namespace PermissionService.Controllers
         [Authorize(AuthenticationSchemes = "CIS")]
         public async Task<ActionResult<RoleDto>> GetRole(Guid organizationId, Guid tenantId, Guid id)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting GetRole for '{organizationId}/{tenantId}/{id}'");
 
@@ -151,8 +151,8 @@ namespace PermissionService.Controllers
         [Authorize(AuthenticationSchemes = "CIS")]
         public async Task<ActionResult<RoleDto>> UpdateRole(Guid organizationId, Guid tenantId, Guid id, RoleDto roleDto)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting UpdateRole for '{organizationId}/{tenantId}/{id}'");
 
@@ -236,8 +236,8 @@ namespace PermissionService.Controllers
         [Authorize(AuthenticationSchemes = "CIS")]
         public async Task<ActionResult<RoleDto>> CreateRole(Guid organizationId, Guid tenantId, [FromBody] CreateRoleDto roleDto)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting CreateRole for '{organizationId}/{tenantId}'");
 
@@ -321,8 +321,8 @@ namespace PermissionService.Controllers
         [Authorize(AuthenticationSchemes = "CIS")]
         public async Task<ActionResult> DeleteRole(Guid organizationId, Guid tenantId, Guid id)
         {
-            Activity.Current.AddTag(TelemetryConstants.TenantId, tenantId);
-            Activity.Current.AddTag(TelemetryConstants.OrganizationId, organizationId);
+            Activity.Current?.AddTag(TelemetryConstants.TenantId, tenantId);
+            Activity.Current?.AddTag(TelemetryConstants.OrganizationId, organizationId);
 
             _telemetry.LogInformation($"Starting DeleteRole for '{organizationId}/{tenantId}/{id}'");
 

@@ -174,7 +174,7 @@ namespace PermissionService.Licensing
             {
                 return Guid.Parse(RolePolicy.Resource.FromString(resource)[2]);
             }
-            catch (Exception e) when(e is ArgumentNullException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when(e is ArgumentNullException || e is FormatException || e is ArgumentOutOfRangeException)
             {
                 _telemetry.TrackTrace("Resource or oranizationId not properly formatted : " + resource, SeverityLevel.Error);
                 _telemetry.TrackException(e);

@@ -58,7 +58,7 @@ namespace PermissionService.Jobs
                 }
                 catch (LookerRequestException exc)
                 { ProcessException(exc, "Looker"); }
-                catch (DBConcurrencyException exc)
+                catch (DbUpdateConcurrencyException exc)
                 { ProcessException(exc, "Concurrency"); }
                 catch (Exception exc)
                 { ProcessException(exc, "Unexpected"); }

@@ -1,0 +1,8 @@
+namespace PermissionService.Dto
+{
+    public enum Access
+    {
+        Allow,
+        Deny
+    }
+}
