@@ -9,13 +9,14 @@ namespace InsightsProvisioning.Dto
         Disabled = 4,
         Deleting = 5,
         Deleted = 6,
-        ENABLE_REQUESTED = Enabling,
-        ENABLED = Enabled,
-        DISABLE_REQUESTED = Disabling,
-        DISABLED = Disabled,
-        DELETE_REQUESTED = Deleting,
-        DELETING = Deleting,
-        DELETED = Deleted,
+
+        // Statuses of a provisioning service instance: a change requested, then its result
+        ENABLE_REQUESTED = 7,
+        ENABLED = 8,
+        DISABLE_REQUESTED = 9,
+        DISABLED = 10,
+        DELETE_REQUESTED = 11,
+        DELETED = 12,
     }
 
 }

@@ -9,7 +9,6 @@ using Microsoft.Extensions.Logging;
 using InsightsProvisioning.Dto;
 using InsightsProvisioning.Models;
 using InsightsProvisioning.Workers;
-using Util.Extensions;
 using Util.Telemetry;
 using Microsoft.EntityFrameworkCore;
 
@@ -94,7 +93,7 @@ namespace InsightsProvisioning.Controllers
 
                 log.LogInformation($"AddTenantServiceInstanceAsync - Tenant {tenantServiceInstanceCreateDto.TenantId} will be re-enabled");
                 entry = existingInstance;
-                entry.Status = ServiceInstanceStatus.ENABLED;
+                entry.Status = ServiceInstanceStatus.ENABLE_REQUESTED;
                 entry.State = ProvisioningStatus.PENDING;
                 entry.LastUpdatetime = DateTime.UtcNow;
                 tenantServiceContext.Update(entry);
@@ -108,7 +107,7 @@ namespace InsightsProvisioning.Controllers
                     OrganizationId = tenantServiceInstanceCreateDto.OrganizationId,
                     CreationTime = DateTime.UtcNow,
                     LastUpdatetime = DateTime.UtcNow,
-                    Status = ServiceInstanceStatus.ENABLED,
+                    Status = ServiceInstanceStatus.ENABLE_REQUESTED,
                     State = ProvisioningStatus.PENDING
                 };
                 tenantServiceContext.Add(entry);
@@ -240,7 +239,13 @@ namespace InsightsProvisioning.Controllers
                 return (ActionResult<TenantServiceInstanceDto>)Conflict("Tenant is being provisioned and cannot be updated");
             }
 
-            existingInstance.Status = tenantServiceInstanceUpdateDto.Status;
+            existingInstance.Status = tenantServiceInstanceUpdateDto.Status switch
+            {
+                ServiceInstanceStatus.Enabled or ServiceInstanceStatus.ENABLED => ServiceInstanceStatus.ENABLE_REQUESTED,
+                ServiceInstanceStatus.Disabled or ServiceInstanceStatus.DISABLED => ServiceInstanceStatus.DISABLE_REQUESTED,
+                ServiceInstanceStatus.Deleted or ServiceInstanceStatus.DELETED => ServiceInstanceStatus.DELETE_REQUESTED,
+                var status => status
+            };
             existingInstance.State = ProvisioningStatus.PENDING;
             existingInstance.LastUpdatetime = DateTime.UtcNow;
 
@@ -316,7 +321,7 @@ namespace InsightsProvisioning.Controllers
             Activity.Current.AddTag(TelemetryConstants.OrganizationId, existingInstance.OrganizationId.ToString());
 
             if (existingInstance.Status == ServiceInstanceStatus.DELETED ||
-                existingInstance.Status == ServiceInstanceStatus.DELETING)
+                existingInstance.Status == ServiceInstanceStatus.DELETE_REQUESTED)
             {
                 var responseDto = existingInstance.ToTenantServiceInstanceDto();
                 log.LogInformation($"DeleteTenantServiceInstanceAsync - Delete for tenant has already been requested. Responding with {responseDto}");
@@ -325,7 +330,7 @@ namespace InsightsProvisioning.Controllers
 
             try
             {
-                existingInstance.Status = ServiceInstanceStatus.DELETING;
+                existingInstance.Status = ServiceInstanceStatus.DELETE_REQUESTED;
                 existingInstance.State = ProvisioningStatus.PENDING;
                 existingInstance.LastUpdatetime = DateTime.UtcNow;
                 tenantServiceContext.Update(existingInstance);

@@ -298,7 +298,7 @@ namespace InsightsProvisioning.Workers
         /// RunInTask
         /// </summary>
         /// <returns>Task</returns>
-        public virtual Task RunInTask(Action action)
+        public virtual Task RunInTask(Func<Task> action)
         {
             return Task.Run(action);
         }

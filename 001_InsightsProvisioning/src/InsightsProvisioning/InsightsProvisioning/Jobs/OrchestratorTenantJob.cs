@@ -127,7 +127,7 @@ namespace InsightsProvisioning.Jobs
             try
             {
                 var instance = await _context.TenantInstances.Where(t => t.TenantId == tenantId).FirstOrDefaultAsync();
-                if (instance == null || (instance.Status != ServiceInstanceStatus.Enabled && instance.Status != ServiceInstanceStatus.Enabling))
+                if (instance == null || (instance.Status != ServiceInstanceStatus.ENABLED && instance.Status != ServiceInstanceStatus.ENABLE_REQUESTED))
                 {
                     _telemetry.TrackTrace($"Enabling Insights for '{tenantId}'", SeverityLevel.Information);
 
@@ -162,7 +162,7 @@ namespace InsightsProvisioning.Jobs
             {
                 var instance = await _context.TenantInstances.Where(t => t.TenantId == tenantId).FirstOrDefaultAsync();
 
-                if (instance != null && instance.Status != ServiceInstanceStatus.Disabled && instance.Status != ServiceInstanceStatus.Disabling && instance.Status != ServiceInstanceStatus.Deleted && instance.Status != ServiceInstanceStatus.Deleting)
+                if (instance != null && instance.Status != ServiceInstanceStatus.DISABLED && instance.Status != ServiceInstanceStatus.DISABLE_REQUESTED && instance.Status != ServiceInstanceStatus.DELETED && instance.Status != ServiceInstanceStatus.DELETE_REQUESTED)
                 {
                     _telemetry.TrackTrace($"Disabling Insights for '{tenantId}'", SeverityLevel.Information);
 

@@ -23,8 +23,8 @@ namespace InsightsProvisioning.Jobs
         public Task Execute(IJobExecutionContext context)
         {
             var provisionedTenants = _dbContext.TenantInstances.Count();
-            var enabledTenants = _dbContext.TenantInstances.Count(t => t.Status == ServiceInstanceStatus.Enabled && t.State == ProvisioningStatus.FINISHED);
-            var deletedTenants = _dbContext.TenantInstances.Count(t => t.Status == ServiceInstanceStatus.Deleted && t.State == ProvisioningStatus.FINISHED);
+            var enabledTenants = _dbContext.TenantInstances.Count(t => t.Status == ServiceInstanceStatus.ENABLED && t.State == ProvisioningStatus.FINISHED);
+            var deletedTenants = _dbContext.TenantInstances.Count(t => t.Status == ServiceInstanceStatus.DELETED && t.State == ProvisioningStatus.FINISHED);
 
             var recoverableFailures = _dbContext.TenantInstances.Count(t => t.State == ProvisioningStatus.FAILED_RECOVERABLE);
             var nonRecoverableFailures = _dbContext.TenantInstances.Count(t => t.State == ProvisioningStatus.FAILED_UNRECOVERABLE);

@@ -35,7 +35,7 @@ public class SnowflakePerTenantFeature : IEnableFeature, IDeleteFeature
         log.LogInformation($"Deleting per tenant Database for " +
                     $"tenant {tenant.TenantId.ToString()}, OrgId {tenant.OrganizationId.ToString()}, action {tenant.Status.ToString()}");
 
-        var deleteCommands = scriptsProvider.GetSnowflakeCommandsForTenantDisable(tenant.TenantId.ToString(), tenant.OrganizationId.ToString());
+        var deleteCommands = scriptsProvider.GetSnowflakeCommandsForTenantDeletion(tenant.TenantId.ToString(), tenant.OrganizationId.ToString());
         snowflakeCommandManager.RunCommands(deleteCommands);
     }
 }
