@@ -2,7 +2,7 @@ using InsightsProvisioning.Models;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Permission;
-using PermissionCommon.Helpers;
+using InsightsPortal.Permission;
 using System;
 using System.Threading.Tasks;
 
@@ -21,7 +21,7 @@ namespace InsightsProvisioning.Features
 
         public async Task EnableForTenantAsync(TenantInstance tenant)
         {
-            await _permissionsSetupHelper.PopulateDefaultRolesAsync(tenant.OrganizationId, tenant.TenantId);
+            await _permissionsSetupHelper.PopulateDefaultRoles(tenant.OrganizationId, tenant.TenantId);
         }
 
         public string GetName()
