@@ -15,7 +15,7 @@ namespace UiPath.Insights.Setup.ServiceAccess
         {
         }
 
-        public HttpException(HttpErrorMessage response, HttpStatusCode statusCode) : base(string.Format("HttpError", statusCode))
+        public HttpException(HttpErrorMessage response, HttpStatusCode statusCode) : base(string.Format("HttpError:{0}", statusCode))
         {
             ErrorMessage = response;
             StatusCode = statusCode;

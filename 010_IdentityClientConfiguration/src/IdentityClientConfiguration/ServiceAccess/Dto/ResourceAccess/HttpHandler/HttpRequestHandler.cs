@@ -90,7 +90,7 @@ namespace UiPath.Insights.Setup.ServiceAccess
                     }
                     else
                     {
-                        throw new HttpException(string.Format("UnknownStatus:{0}", response.StatusCode));
+                        throw new HttpException(error, response.StatusCode);
                     }
                 }
             }
