@@ -16,6 +16,7 @@ using PermissionService.Exceptions;
 using Util.Telemetry;
 using PermissionService.Directory;
 using LookerCommon;
+using User = PermissionService.Model.User;
 
 namespace PermissionService.Controllers
 {
