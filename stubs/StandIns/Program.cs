@@ -35,6 +35,7 @@ namespace StandIns
                     Args = args,
                     ContentRootPath = AppContext.BaseDirectory,
                 });
+                builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "StandIns.appsettings.json"), optional: true);
                 var port = builder.Configuration[$"Ports:{name}"];
                 builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
                 var app = builder.Build();

@@ -57,7 +57,7 @@ namespace InsightsPortal
                 throw new InvalidOperationException($"Unable to get permissions for user {userId}");
             }
 
-            return authResult.Value.Auth == Access.ALLOW;
+            return authResult.Value.Auth == Access.Allow;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace InsightsPortal
         public virtual async Task<IEnumerable<string>> GetSupportedActionsAsync(string accountId, string tenantId, Guid userId, IList<string> actions)
         {
             var results = await GetBulkAuthorizationAsync(accountId, tenantId, userId, actions);
-            return results.Where(a => a.Auth == Access.ALLOW).Select(a => a.Action);
+            return results.Where(a => a.Auth == Access.Allow).Select(a => a.Action);
         }
     }
 }

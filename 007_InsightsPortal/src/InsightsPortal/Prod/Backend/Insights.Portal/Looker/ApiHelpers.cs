@@ -427,9 +427,9 @@ namespace InsightsPortal.Looker
                 .SetSize(1)
                 .SetSlidingExpiration(TimeSpan.FromSeconds(cacheTTLSeconds));
 
-            if (ConfigParser.ToBooleanWithDefault(configuration["FeatureFlags:clearCacheRefreshEnabled"], defaultValue: false) &&
-                !ConfigParser.ToBooleanWithDefault(configuration["FeatureManagement:Msi"], defaultValue: false) &&
-                !ConfigParser.ToBooleanWithDefault(configuration["FeatureManagement:ServiceFabric"], defaultValue: false))
+            if (ConfigParser.ToBooleanWithDefault(configuration["FeatureFlags:clearCacheRefreshEnabled"], defaultVal: false) &&
+                !ConfigParser.ToBooleanWithDefault(configuration["FeatureManagement:Msi"], defaultVal: false) &&
+                !ConfigParser.ToBooleanWithDefault(configuration["FeatureManagement:ServiceFabric"], defaultVal: false))
             {
                 ViewDashboardPermissions.Add("clear_cache_refresh");
             }

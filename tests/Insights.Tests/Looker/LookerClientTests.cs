@@ -1,0 +1,83 @@
+using Xunit;
+using InsightsPortal;
+using LookerCommon;
+using Microsoft.Extensions.Configuration;
+
+namespace Insights.Tests.Looker;
+
+public class LookerClientTests : IClassFixture<LookerStandIn>
+{
+    private readonly LookerStandIn looker;
+
+    public LookerClientTests(LookerStandIn looker) => this.looker = looker;
+
+    private class Recorder : DelegatingHandler
+    {
+        public readonly List<HttpRequestMessage> Requests = new();
+        public Recorder() : base(new HttpClientHandler()) { }
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            Requests.Add(request);
+            return base.SendAsync(request, cancellationToken);
+        }
+    }
+
+    [Fact]
+    public async Task AdminSessionIsOpenedOnceAndReused()
+    {
+        var first = new Recorder();
+        var second = new Recorder();
+
+        var me = await looker.LookerClient(first).GetResponseAsync(ApiEndpoints.Me, HttpMethod.Get);
+        var folders = await looker.LookerClient(second).GetResponseAsync(ApiEndpoints.FolderWithId("lookml"), HttpMethod.Get);
+
+        Assert.True(me.IsSuccessStatusCode && folders.IsSuccessStatusCode);
+        var all = first.Requests.Concat(second.Requests).ToList();
+        Assert.Single(all, r => r.RequestUri.AbsolutePath == "/api/4.0/login");
+        Assert.Single(all.Where(r => r.Headers.Authorization != null).Select(r => r.Headers.Authorization.Parameter).Distinct());
+    }
+
+    [Fact]
+    public async Task WrongCredentialsFailTheLogin()
+    {
+        var settings = new ConfigurationBuilder()
+            .AddInMemoryCollection(new Dictionary<string, string> { ["Looker:base_url"] = looker.Settings["Looker:base_url"], ["Looker:client_id"] = "someone", ["Looker:client_secret"] = "guess" })
+            .Build();
+        var client = new HttpsLookerClient(new HttpClient(), settings, new InsightsProvisioning.Common.TransientErrorPolicy(looker.Telemetry), looker.Telemetry);
+
+        await Assert.ThrowsAsync<LookerRequestException>(() => client.GetResponseAsync(ApiEndpoints.Me, HttpMethod.Get));
+    }
+
+    [Fact]
+    public async Task LookerRefusalsBecomeThePortalsErrorCodes()
+    {
+        var portal = looker.PortalClient();
+        var folder = (await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Refusals", ParentId = "1" })).Result;
+        var dashboard = new Dashboard { Title = "Costs", FolderId = folder.Id };
+        Assert.True((await portal.PostAsync<Dashboard>(ApiEndpoints.Dashboards, dashboard)).IsSuccess);
+
+        var sameTitle = await portal.PostAsync<Dashboard>(ApiEndpoints.Dashboards, dashboard);
+        var sameFolder = await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Refusals", ParentId = "1" });
+        var missing = await portal.GetAsync<Dashboard>(ApiEndpoints.DashboardWithId("404"));
+
+        Assert.Equal(ErrorCodes.ValidationFailed, sameTitle.Error.ErrorCode);
+        Assert.Equal(LookerErrorCodes.UnableToCreateNotUniqueValue, sameFolder.Error.ErrorCode);
+        Assert.Equal(ErrorCodes.DashboardNotExist, missing.Error.ErrorCode);
+        await Assert.ThrowsAsync<LookerRequestException>(() =>
+            portal.GetAsync<Dashboard>(ApiEndpoints.DashboardWithId("404"), throwOnFailure: true, throwOnFailureReason: "No dashboard"));
+    }
+
+    [Fact]
+    public async Task FolderIsFoundByNameAndParent()
+    {
+        var portal = looker.PortalClient();
+        var parent = (await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Team", ParentId = "1" })).Result;
+        var wanted = (await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Reports", ParentId = parent.Id })).Result;
+        await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Reports", ParentId = "1" });
+
+        var found = await portal.GetAsync<Folder[]>(ApiEndpoints.SearchFolderByNameAndParent("Reports", parent.Id));
+
+        Assert.Equal(wanted.Id, Assert.Single(found.Result).Id);
+    }
+}
