@@ -9,6 +9,7 @@ public class LicenseTests
 {
     [Theory]
     [InlineData(false, Access.Allow)] // behind the check: the licence server turned off, as the code allows
+    [InlineData(true, Access.Deny)] // the licence stand-in refuses every designer session
     public async Task Editing_dashboards_needs_a_designer_licence(bool useLicenseServer, Access edit)
     {
         await using var host = await StartAsync(useLicenseServer);
