@@ -1,4 +1,4 @@
-// Namespaces that the controllers import but use nothing from.
+// Namespaces that callers import but use nothing from (005's controllers; 007's AllDashboardsController: Models).
 namespace PermissionService.SecurityFramework
 {
     internal static class NamespaceMarker
@@ -7,6 +7,13 @@ namespace PermissionService.SecurityFramework
 }
 
 namespace PermissionService.UiPathEntityFramework
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace PermissionService.Models
 {
     internal static class NamespaceMarker
     {
