@@ -15,7 +15,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using PermissionService.Dto;
-using PermissionService.Models;
 
 namespace InsightsPortal.Controllers
 {
@@ -65,7 +64,7 @@ namespace InsightsPortal.Controllers
             }
 
             // Step 1: Initialize Looker user
-            var lookerUserInfo = await this.apiHelpers.InitializeLookerUser(accountId: accountId, tenantId: tenantId, HttpContext: HttpContext, requestedView: "1");
+            var lookerUserInfo = await this.apiHelpers.InitializeLookerUser(accountId: accountId, tenantId: tenantId, context: HttpContext, dashboardId: "1");
             if (lookerUserInfo == null)
             {
                 telemetryClient.TrackTrace("[AllDashboardsController] Unable to get Looker userInfo", SeverityLevel.Error);
@@ -173,7 +172,7 @@ namespace InsightsPortal.Controllers
             }
 
             var endpoint = ApiEndpoints.DashboardsInFolder;
-            var response = await _portalClient.GetAsync<DashboardList>(endpoint.Invoke(folderId), transformContent: ContentTransformers.DashboardsInFolder);
+            var response = await _portalClient.GetAsync<DashboardList>(endpoint.Invoke(folderId), contentTransformer: ContentTransformers.DashboardsInFolder);
 
             return response.Result?.Dashboards != null ?
                 response.Result.Dashboards.Select(d => new ClientDashboard() { LookerDashboard = d, Id = d.Id, Title = d.Title }).ToList() :
@@ -220,7 +219,7 @@ namespace InsightsPortal.Controllers
             if (dashboardUserIds.Count > 0) //Do not bother fetching users if no dashboards exist or all templates
             {
                 var endpoint = ApiEndpoints.UsersWithId;
-                var userResp = await _portalClient.GetAsync<UserList>(endpoint.Invoke(dashboardUserIds.Keys.ToList()), transformContent: ContentTransformers.Users);
+                var userResp = await _portalClient.GetAsync<UserList>(endpoint.Invoke(dashboardUserIds.Keys.ToList()), contentTransformer: ContentTransformers.Users);
                 Dictionary<string, string>? userIdNames = new Dictionary<string, string>();
                 if (!userResp.IsSuccess)
                 {

@@ -48,7 +48,7 @@ namespace InsightsPortal.Controllers
             {
                 Response.StatusCode = 500;
                 return apiHelpers.LogAndGetClientErrorResponse(ClientErrorCode.UnableToDeleteDashboard, "Unable to get Looker userInfo",
-                    ControllerContext?.ActionDescriptor?.DisplayName, severity: SeverityLevel.Error);
+                    ControllerContext?.ActionDescriptor?.DisplayName, level: SeverityLevel.Error);
             }
 
             var userId = new Guid((string)Request.HttpContext.Items[RequestConstants.UserId]);

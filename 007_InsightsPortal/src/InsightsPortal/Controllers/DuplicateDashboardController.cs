@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
-using Common.Exceptions;
 using Microsoft.AspNetCore.Diagnostics;
 
 namespace InsightsPortal.Controllers
@@ -79,13 +78,13 @@ namespace InsightsPortal.Controllers
             try
             {
                 var userLoginResult = await _portalLookerClient.PostAsync<AccessTokenResponse>(
-                                    LookerCommon.ApiEndpoints.LoginUser(lookerUserInfo.UserId), logOnFailure: true, errorMessage: "User login failed");
+                                    LookerCommon.ApiEndpoints.LoginUser(lookerUserInfo.UserId), throwOnFailure: true, throwOnFailureReason: "User login failed");
 
                 string userAccessToken = userLoginResult.Result.AccessToken;
 
                 // If dashboard already exists, return with appropriate error.
                 var searchResponse = await _portalLookerClient.GetAsync<Dashboard[]>(
-                    ApiEndpoints.SearchDashboardByNameAndParent(payload.Title, lookerUserInfo.PersonalFolderId), logOnFailure: true);
+                    ApiEndpoints.SearchDashboardByNameAndParent(payload.Title, lookerUserInfo.PersonalFolderId), throwOnFailure: true);
 
                 bool dashboardAlreadyExists = searchResponse.Result
                         .Any(d => string.Equals(d.Title, payload.Title));
@@ -115,7 +114,7 @@ namespace InsightsPortal.Controllers
                     if (createFolderResult.Error?.ErrorCode == LookerErrorCodes.InvalidNonUniqueValue
                         || createFolderResult.Error?.ErrorCode == LookerErrorCodes.UnableToCreateNotUniqueValue)
                     {
-                        var fetchFolderResult = await _portalLookerClient.GetAsync<Folder[]>(ApiEndpoints.SearchFolderByNameAndParent(TEMP_FOLDER_NAME, lookerUserInfo.PersonalFolderId), logOnFailure: true);
+                        var fetchFolderResult = await _portalLookerClient.GetAsync<Folder[]>(ApiEndpoints.SearchFolderByNameAndParent(TEMP_FOLDER_NAME, lookerUserInfo.PersonalFolderId), throwOnFailure: true);
 
                         var matchingFolders = fetchFolderResult.Result;
                         if (matchingFolders == null || matchingFolders.Length != 1)
@@ -133,8 +132,8 @@ namespace InsightsPortal.Controllers
                             Name = TEMP_FOLDER_NAME,
                             ParentId = lookerUserInfo.PersonalFolderId
                         },
-                        logOnFailure: true,
-                        errorMessage: $"Failed to re-create temp folder with name {TEMP_FOLDER_NAME} for user" +
+                        throwOnFailure: true,
+                        throwOnFailureReason: $"Failed to re-create temp folder with name {TEMP_FOLDER_NAME} for user" +
                                                                 $" {userId} with personal folder {lookerUserInfo.PersonalFolderId} after deletion");
                         tempFolder = createFolderResult2.Result;
                     }
@@ -151,8 +150,8 @@ namespace InsightsPortal.Controllers
                     payload.DashboardId,
                     tempFolder.Id,
                     userAccessToken,
-                    logOnFailure: true,
-                    errorMessage: $"Error copying dashboard {payload.DashboardId} to temp folder with id {tempFolder.Id}");
+                    throwOnFailure: true,
+                    throwOnFailureReason: $"Error copying dashboard {payload.DashboardId} to temp folder with id {tempFolder.Id}");
 
                 var copiedDashboard = copyToFolderResult.Result;
 
@@ -163,8 +162,8 @@ namespace InsightsPortal.Controllers
                     ApiEndpoints.DashboardWithId(copiedDashboard.Id),
                     new Dashboard { Id = copiedDashboard.Id, Title = payload.Title, FolderId = tempFolder.Id },
                     userAccessToken,
-                    logOnFailure: true,
-                    errorMessage: $"Error renaming dashboard {copiedDashboard.Id} to name {payload.Title}");
+                    throwOnFailure: true,
+                    throwOnFailureReason: $"Error renaming dashboard {copiedDashboard.Id} to name {payload.Title}");
                 copiedDashboard = moveDashboardResult.Result;
 
                 telemetryClient.TrackTrace($"Dashboard {copiedDashboard.Id} renamed.", SeverityLevel.Verbose);
@@ -173,8 +172,8 @@ namespace InsightsPortal.Controllers
                 var moveDashboardResult2 = await _portalLookerClient.PatchAsync<Dashboard>(
                     ApiEndpoints.MoveDashboard(copiedDashboard.Id, destFolderId),
                     accessToken: userAccessToken,
-                    logOnFailure: true,
-                    errorMessage: $"Error moving dashboard {copiedDashboard.Id} to folder {destFolderId}");
+                    throwOnFailure: true,
+                    throwOnFailureReason: $"Error moving dashboard {copiedDashboard.Id} to folder {destFolderId}");
                 var movedDashboard = moveDashboardResult2.Result;
 
                 telemetryClient.TrackTrace($"Dashboard {copiedDashboard.Id} moved back to personal folder. New id: {movedDashboard.Id}.", SeverityLevel.Verbose);
@@ -200,7 +199,7 @@ namespace InsightsPortal.Controllers
         {
             string deleteFailureDetail = $"Unable to delete temp folder {TEMP_FOLDER_NAME} with id {folderId}";
 
-            var deleteFolderResult = await _portalLookerClient.DeleteAsync<Folder>(ApiEndpoints.FolderWithId(folderId), accessToken: accessToken, errorMessage: deleteFailureDetail, logOnFailure: throwOnFailure);
+            var deleteFolderResult = await _portalLookerClient.DeleteAsync<Folder>(ApiEndpoints.FolderWithId(folderId), accessToken: accessToken, throwOnFailureReason: deleteFailureDetail, throwOnFailure: throwOnFailure);
             if (!deleteFolderResult.IsSuccess)
             {
                 telemetryClient.TrackTrace(deleteFailureDetail, SeverityLevel.Critical);
