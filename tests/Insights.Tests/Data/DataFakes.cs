@@ -16,7 +16,8 @@ namespace Insights.Tests.Data;
 
 class NullTelemetry : IInsightsTelemetryClient
 {
-    public void TrackException(Exception exception) { }
+    public readonly List<Exception> Exceptions = new();
+    public void TrackException(Exception exception) => Exceptions.Add(exception);
     public void TrackTrace(string message, SeverityLevel level = SeverityLevel.Information) { }
 }
 
