@@ -13,5 +13,15 @@ namespace Permission
         /// The permission users of a tenant (GET api/User/{organizationId}/{tenantId})
         /// </summary>
         Task<ICollection<UserDto>> GetUsersAsync(Guid organizationId, Guid tenantId);
+
+        /// <summary>
+        /// The roles of a tenant (GET api/Role/{organizationId}/{tenantId})
+        /// </summary>
+        Task<ICollection<UserRoleDto>> GetRolesAsync(Guid organizationId, Guid tenantId);
+
+        /// <summary>
+        /// Adds users with their roles to a tenant (POST api/User/{organizationId}/{tenantId}/bulk)
+        /// </summary>
+        Task<ICollection<UserDto>> BulkCreateUsersAsync(Guid organizationId, Guid tenantId, ICollection<UserDto> users);
     }
 }

@@ -20,6 +20,18 @@ namespace Permission
 
         [JsonProperty("roles")]
         public List<UserRoleDto> Roles { get; set; }
+
+        /// <summary>
+        /// The tenant the user is listed for by the user migration tool (not sent)
+        /// </summary>
+        [JsonIgnore]
+        public string TenantName { get; set; }
+
+        /// <summary>
+        /// The user's login name, as the user migration tool lists it (not sent)
+        /// </summary>
+        [JsonIgnore]
+        public string UserName { get; set; }
     }
 
     public class UserRoleDto

@@ -17,12 +17,14 @@ public class MigrateUsersContext {
     }
 
     public static MigrateUsersContext FromConfiguration() {
-        var installDir = Registry.GetValue(
+        var installDir = OperatingSystem.IsWindows() ? Registry.GetValue(
             @"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\UiPath\UiPath Insights", "InstallDir", defaultValue: null
-        ) as string;
-        if (installDir is null) throw new("Could not find Insights installed on this host; exiting.");
+        ) as string : null;
+        // Without an installation, INSIGHTS_APPSETTINGS names the Insights appsettings.json to read.
+        var settingsFile = installDir is null ? Environment.GetEnvironmentVariable("INSIGHTS_APPSETTINGS") : Path.Join(installDir, "Insights", "appsettings.json");
+        if (settingsFile is null) throw new("Could not find Insights installed on this host; exiting.");
         
-        dynamic insightsConfig = JsonConvert.DeserializeObject(File.ReadAllText(Path.Join(installDir, "Insights", "appsettings.json")));
+        dynamic insightsConfig = JsonConvert.DeserializeObject(File.ReadAllText(settingsFile));
         ValidateKeyNotEmpty(insightsConfig["Provisioning"]["url"], "[\"Provisioning\"][\"url\"]");
         ValidateKeyNotEmpty(insightsConfig["Cis"]["url"], "[\"Cis\"][\"url\"]");
         ValidateKeyNotEmpty(insightsConfig["Cis"]["S2S"]["clientId"], "[\"Cis\"][\"S2S\"][\"clientId\"]");

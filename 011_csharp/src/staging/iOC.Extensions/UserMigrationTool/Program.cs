@@ -1,7 +1,6 @@
 using CommandLine;
 using InstallerCommon.Logging;
 using Newtonsoft.Json;
-using Orchestrator.HttpClient;
 using OrchestratorCommon.Orchestrator;
 using UiPath.Insights.Setup.Domain.Model;
 using UiPath.Insights.Setup.Domain.Model.Identity;
@@ -106,6 +105,10 @@ public class Program
                     Console.WriteLine(
                         $"Please enter installation access token (retrieved from {context.IdentityServerUrl}): ");
                     token = Console.ReadLine()?.Trim();
+                    if (token is null)
+                    {
+                        return ReturnCodeUserTerminated;
+                    }
                 }
                 while (!await IsValidInstallationAccessTokenAsync(context, token!));
             }
@@ -179,7 +182,7 @@ public class Program
 
                 try
                 {
-                    choice = int.Parse(Console.ReadLine()?.Trim() ?? string.Empty);
+                    choice = int.Parse(Console.ReadLine()?.Trim() ?? MigrateNone.ToString());
 
                     if (choice < MigrateAll || choice > MigrateNone)
                     {
@@ -230,16 +233,19 @@ public class Program
         }
         finally
         {
-            Console.WriteLine("Press any key to exit...");
-            Console.ReadKey();
+            if (!Console.IsInputRedirected)
+            {
+                Console.WriteLine("Press any key to exit...");
+                Console.ReadKey();
+            }
         }
 
         return ReturnCodeSuccess;
     }
 
-    public static async Task Main(string[] args)
+    public static async Task<int> Main(string[] args)
     {
-        await Parser.Default.ParseArguments<UserMigrationOptions>(args)
+        return await Parser.Default.ParseArguments<UserMigrationOptions>(args)
             .MapResult(
                 async (UserMigrationOptions o) => await ExecuteMigration(o),
                 errors => Task.FromResult(ReturnCodeUnexpectedException));
