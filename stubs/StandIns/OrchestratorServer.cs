@@ -1,5 +1,5 @@
 // Stand-in for the Orchestrator (shared/PLAN.md). Not part of the product.
-// Tenants, their settings (time zone, language) and feature values are seeded from "Orchestrator:Tenants" in
+// Tenants, their settings (time zone, language), feature values, roles and users are seeded from "Orchestrator:Tenants" in
 // appsettings.json and kept in memory; every tenant's host licence is unlicensed. Calls need a Bearer token from the
 // identity stand-in. The routes answer both at the host (CloudPlatform:base_url) and under
 // "{organization}/{tenant}/orchestrator_" (the cloud route that OrchestratorClient.GetCrpaOrchestratorUrl builds).
@@ -17,6 +17,19 @@ namespace StandIns
             public string Name { get; set; }
             public Dictionary<string, string> Settings { get; set; } = new();
             public Dictionary<string, string> Features { get; set; } = new();
+            public List<string> Roles { get; set; } = new();
+            public List<User> Users { get; set; } = new();
+        }
+
+        /// <summary>A user of a tenant; Key is its id at the identity server, RolesList the names of its roles.</summary>
+        public class User
+        {
+            public string Key { get; set; }
+            public string UserName { get; set; }
+            public string FullName { get; set; }
+            public string EmailAddress { get; set; }
+            public string Type { get; set; } = "User";
+            public List<string> RolesList { get; set; } = new();
         }
 
         public record FeatureSettingsGetBulk(List<int> TenantIds);
@@ -46,6 +59,14 @@ namespace StandIns
                         : tenant.Settings.TryGetValue(key, out var value) ? Results.Json(new Dictionary<string, object> { ["@odata.context"] = "$metadata#Edm.String", ["value"] = value }, Json)
                         : Results.NotFound();
                 });
+
+                routes.MapGet("/odata/Roles", (HttpContext context) => CurrentTenant(context) is { } tenant
+                    ? Results.Json(new Dictionary<string, object> { ["@odata.context"] = "$metadata#Roles", ["value"] = tenant.Roles.Select((name, i) => new { Id = i + 1, Name = name }) }, Json)
+                    : Results.NotFound());
+
+                routes.MapGet("/odata/Users", (HttpContext context) => CurrentTenant(context) is { } tenant
+                    ? Results.Json(new Dictionary<string, object> { ["@odata.context"] = "$metadata#Users", ["value"] = tenant.Users }, Json)
+                    : Results.NotFound());
 
                 routes.MapGet("/odata/HostLicenses/UiPath.Server.Configuration.OData.GetTenantLicense(tenantId={tenantId:int})", (int tenantId) =>
                     Tenants.Any(t => t.Id == tenantId)
