@@ -33,7 +33,8 @@ namespace StandIns
             var schema = $"{database}.{settings["Schema"]}";
             foreach (var sql in new[] { $"CREATE DATABASE IF NOT EXISTS {database}", $"CREATE SCHEMA IF NOT EXISTS {database}.{settings["ProvisioningSchema"] ?? "PUBLIC"}",
                     $"CREATE SCHEMA IF NOT EXISTS {schema}", $"USE SCHEMA {schema}" }
-                .Concat(SnowflakeSql.Statements(File.ReadAllText(Path.Combine(app.Environment.ContentRootPath, settings["SchemaFile"])))))
+                .Concat(SnowflakeSql.Statements(File.ReadAllText(Path.Combine(app.Environment.ContentRootPath, settings["SchemaFile"]))))
+                .Concat(settings["SampleFile"] is string sample ? SnowflakeSql.Statements(File.ReadAllText(Path.Combine(app.Environment.ContentRootPath, sample))) : []))
             {
                 Execute(setup, sql, null);
             }

@@ -28,7 +28,7 @@ namespace Insights.Tests.Data;
 /// (Snowflake:enabled), reaching the Snowflake stand-in through the real Snowflake.Data driver.</summary>
 public sealed class SnowflakeStandIn : IAsyncLifetime
 {
-    public const string Tenant = "7a1c9e2b-4d6f-4e8a-b1c3-5d7e9f0a2b43";
+    public static readonly string Tenant = Guid.NewGuid().ToString();
     private readonly LookerStandIn _looker = new();
     private readonly NullTelemetry _telemetry = new();
     private WebApplication _app;
@@ -64,9 +64,6 @@ public sealed class SnowflakeStandIn : IAsyncLifetime
     /// <summary>Rows that the data pipeline would write (the portal only reads these tables).</summary>
     public async Task PipelineWritesAsync(string sql)
         => await Accessor.ExecuteNonQueryAsync(Factory.CreateQueryCommand(QueryCommandType.Insert, sql.Replace("@schema", Query.GetSchema())));
-
-    public async Task<JToken> SqlAsync(string sql)
-        => JToken.Parse(await Accessor.ExecuteQueryAsync(Factory.CreateQueryCommand(QueryCommandType.Select, sql.Replace("@schema", Query.GetSchema()))));
 
     public StartSnowflakeWarehouse Warehouse() => new(Accessor, Factory, Roi, Query, _telemetry);
     public IReadOnlyList<Exception> TrackedExceptions => _telemetry.Exceptions;
