@@ -44,7 +44,7 @@ public class Program
                         logging.AddAzureWebAppDiagnostics();
                         logging.AddConsole();
                         logging.AddDebug();
-                        if (!CloudUtils.IsServiceFabric())
+                        if (!CloudUtils.IsServiceFabric() && OperatingSystem.IsWindows())
                         {
                             logging.AddEventLog();
                         }

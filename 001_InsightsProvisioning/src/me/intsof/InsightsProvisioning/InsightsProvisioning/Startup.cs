@@ -2,6 +2,7 @@ using Common.Util;
 using Insights.Data.Snowflake.DataAccess;
 using Insights.Data.Snowflake.Helpers;
 using InsightsPortal.Permission;
+using InsightsProvisioning.Common;
 using InsightsProvisioning.Controllers;
 using InsightsProvisioning.Features;
 using InsightsProvisioning.Jobs;
@@ -53,7 +54,7 @@ public class Startup
 
         services.AddApplicationInsightsTelemetry();
         services.AddSingleton<Util.Telemetry.ITelemetryClient, Util.Telemetry.AppInsightsTelemetryClient>();
-        services.AddSingleton<Common.Telemetry.IInsightsTelemetryClient>(p => p.GetRequiredService<Util.Telemetry.ITelemetryClient>());
+        services.AddSingleton<global::Common.Telemetry.IInsightsTelemetryClient>(p => p.GetRequiredService<Util.Telemetry.ITelemetryClient>());
 
         services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme)
             .AddJwtBearer(options =>
@@ -152,8 +153,7 @@ public class Startup
         services.AddSingleton<TransientErrorPolicy>();
         services.AddHttpClient<IHttpsLookerClient, HttpsLookerClient>();
 
-        services.AddHttpClient("Orchestrator").AddPolicyHandler(GetRetryPolicy())
-            .ConfigurePrimaryHttpMessageHandler(() => S2SHandler("OR.Administration"));
+        services.AddHttpClient("Orchestrator").ConfigurePrimaryHttpMessageHandler(() => S2SHandler("OR.Administration"));
         services.AddTransient<ITenantsClient>(p => new TenantsClient(p.GetRequiredService<IHttpClientFactory>().CreateClient("Orchestrator"))
         {
             BaseUrl = Configuration["CloudPlatform:base_url"]
@@ -180,12 +180,12 @@ public class Startup
             {
                 options.UseSqlServer(Configuration["PermissionSqlServer:connectionString"]);
             }
-        }, ServiceLifetime.Transient);
+        }, ServiceLifetime.Transient, ServiceLifetime.Singleton);
         services.AddTransient<IRoleController, RoleController>();
 
         // Provisioning only populates the default roles: it has no users to set up nor admins to check
         services.AddTransient(p => new PermissionsSetupHelper(
-            p.GetRequiredService<IRoleController>(), null, null, p.GetRequiredService<Common.Telemetry.IInsightsTelemetryClient>()));
+            p.GetRequiredService<IRoleController>(), null, null, p.GetRequiredService<global::Common.Telemetry.IInsightsTelemetryClient>()));
     }
 
     private void ConfigureBackgroundJobs(IServiceCollection services)

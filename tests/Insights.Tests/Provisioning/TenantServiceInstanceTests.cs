@@ -1,0 +1,120 @@
+using System.Net;
+using System.Net.Http.Json;
+using Insights.Data.Snowflake.DataAccess;
+using InsightsProvisioning.Dto;
+using InsightsProvisioning.Jobs;
+using InsightsProvisioning.Models;
+using InsightsProvisioning.OMS;
+using InsightsProvisioning.Workers;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging.Abstractions;
+using Xunit;
+
+namespace Insights.Tests.Provisioning
+{
+    public class TenantServiceInstanceTests : IClassFixture<ProvisioningHost>
+    {
+        private const string Instances = "api/tenantserviceinstances";
+        private readonly ProvisioningHost _host;
+
+        public TenantServiceInstanceTests(ProvisioningHost host)
+        {
+            _host = host;
+        }
+
+        private async Task<(Guid Organization, Guid Tenant)> CreateAsync()
+        {
+            var (organization, tenant) = (Guid.NewGuid(), Guid.NewGuid());
+            var response = await _host.Api.PostAsJsonAsync(Instances, new { tenantId = tenant, organizationId = organization, serviceType = "insights" });
+            Assert.Equal(HttpStatusCode.Created, response.StatusCode);
+            Assert.Equal(ProvisioningStatus.FINISHED, (await _host.WaitForRunAsync(tenant)).State);
+            return (organization, tenant);
+        }
+
+        private async Task<string> StatusAsync(Guid tenant) =>
+            (await _host.Api.GetFromJsonAsync<Dictionary<string, object>>($"{Instances}/insights/{tenant}"))["status"].ToString();
+
+        private Task<ServiceStatus> OmsStatusAsync(Guid organization, Guid tenant) =>
+            _host.Get<IOmsClient>().GetTenantServiceStatusAsync(organization, tenant, "insights");
+
+        private async Task<string> FeatureStatusAsync(Guid tenant)
+        {
+            var features = await new TenantManager(_host.Get<IConfiguration>(), _host.Get<SnowflakeCommandManager>()).GetTenantKeyOrgIdMapAsync();
+            return features.TryGetValue(tenant.ToString(), out var feature) ? feature.Status : null;
+        }
+
+        [Fact]
+        public async Task CreateRunsTheEnableFeatures()
+        {
+            var (organization, tenant) = await CreateAsync();
+
+            Assert.Equal("ENABLED", await StatusAsync(tenant));
+            Assert.Equal(ServiceStatus.Enabled, await OmsStatusAsync(organization, tenant));
+            Assert.Equal("enabled", await FeatureStatusAsync(tenant));
+        }
+
+        [Fact]
+        public async Task UnknownTenantIsNotFound()
+        {
+            Assert.Equal(HttpStatusCode.NotFound, (await _host.Api.GetAsync($"{Instances}/insights/{Guid.NewGuid()}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task DisableAndEnableAgain()
+        {
+            var (organization, tenant) = await CreateAsync();
+
+            await _host.Api.PatchAsJsonAsync($"{Instances}/insights/{tenant}", new { status = "DISABLED" });
+            Assert.Equal(ServiceInstanceStatus.DISABLED, (await _host.WaitForRunAsync(tenant)).Status);
+            Assert.Equal(ServiceStatus.Disabled, await OmsStatusAsync(organization, tenant));
+            Assert.Equal("disabled", await FeatureStatusAsync(tenant));
+
+            await _host.Api.PatchAsJsonAsync($"{Instances}/insights/{tenant}", new { status = "ENABLED" });
+            Assert.Equal(ServiceInstanceStatus.ENABLED, (await _host.WaitForRunAsync(tenant)).Status);
+            Assert.Equal("enabled", await FeatureStatusAsync(tenant));
+        }
+
+        [Fact]
+        public async Task DeleteRunsTheDeleteFeatures()
+        {
+            var (organization, tenant) = await CreateAsync();
+
+            var response = await _host.Api.SendAsync(new HttpRequestMessage(HttpMethod.Delete, $"{Instances}/insights/{tenant}") { Content = JsonContent.Create(new { }) });
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal(ServiceInstanceStatus.DELETED, (await _host.WaitForRunAsync(tenant)).Status);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => OmsStatusAsync(organization, tenant));
+            Assert.Null(await FeatureStatusAsync(tenant));
+        }
+
+        [Fact]
+        public async Task FailedAndInterruptedRunsAreRetriedAsOmsSays()
+        {
+            TenantInstance Instance(ProvisioningStatus state) => new()
+            {
+                TenantId = Guid.NewGuid(), OrganizationId = Guid.NewGuid(), ServiceType = "insights",
+                Status = ServiceInstanceStatus.ENABLE_REQUESTED, State = state, LastUpdatetime = DateTime.UtcNow.AddHours(-1),
+            };
+            var (creating, enabled, unknown, interrupted) =
+                (Instance(ProvisioningStatus.FAILED_RECOVERABLE), Instance(ProvisioningStatus.FAILED_RECOVERABLE), Instance(ProvisioningStatus.FAILED_RECOVERABLE), Instance(ProvisioningStatus.RUNNING));
+            var oms = _host.Get<IOmsClient>();
+            await oms.UpdateServiceStatus(creating.OrganizationId, creating.TenantId, "insights", "Creating", null);
+            await oms.UpdateServiceStatus(enabled.OrganizationId, enabled.TenantId, "insights", "Enabled", null);
+            await oms.UpdateServiceStatus(interrupted.OrganizationId, interrupted.TenantId, "insights", "Provisioning", null);
+            await _host.SeedAsync(creating, enabled, unknown, interrupted);
+
+            await new RetryFailedProvisioningTasksJob(_host.Get<IProvisioningWorker>(), NullLogger<RetryFailedProvisioningTasksJob>.Instance).Execute(null);
+
+            Assert.Equal((ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), Outcome(await _host.FindAsync(creating.TenantId)));
+            Assert.Equal(ProvisioningStatus.FAILED_UNRECOVERABLE, (await _host.FindAsync(enabled.TenantId)).State);
+            Assert.Equal((ServiceInstanceStatus.DELETED, ProvisioningStatus.FINISHED), Outcome(await _host.FindAsync(unknown.TenantId)));
+            Assert.Equal(ProvisioningStatus.RUNNING, (await _host.FindAsync(interrupted.TenantId)).State);
+
+            await ((BaseProvisioningWorker)_host.Get<IProvisioningWorker>()).RerunPendingTasks(DateTime.UtcNow);
+
+            Assert.Equal((ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), Outcome(await _host.FindAsync(interrupted.TenantId)));
+        }
+
+        private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);
+    }
+}
