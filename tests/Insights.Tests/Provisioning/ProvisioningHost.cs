@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using Microsoft.AspNetCore.Http;
 using System.Text;
 using InsightsProvisioning.Models;
+using Microsoft.ApplicationInsights.Channel;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -29,6 +30,9 @@ namespace Insights.Tests.Provisioning
         private WebApplication _outside;
 
         public HttpClient Api { get; private set; }
+
+        /// <summary>What the service sends to Application Insights</summary>
+        public TelemetrySink Telemetry { get; } = new();
 
         public async Task InitializeAsync()
         {
@@ -60,6 +64,7 @@ namespace Insights.Tests.Provisioning
             var settings = new Dictionary<string, string>
             {
                 ["BackgroundJobs:enabled"] = "false",
+                ["ApplicationInsights:ConnectionString"] = "InstrumentationKey=00000000-0000-0000-0000-000000000001",
                 ["Cis:url"] = outside,
                 ["Oms:url"] = outside,
                 ["Permission:url"] = outside,
@@ -68,12 +73,16 @@ namespace Insights.Tests.Provisioning
                 ["Snowflake:user"] = $"provisioning;port={new Uri(outside).Port};scheme=http",
             };
             builder.ConfigureAppConfiguration(configuration => configuration.AddInMemoryCollection(settings));
-            builder.ConfigureTestServices(services => services.PostConfigure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme, options =>
+            builder.ConfigureTestServices(services =>
             {
-                options.ConfigurationManager = null;
-                options.Configuration = new OpenIdConnectConfiguration();
-                options.TokenValidationParameters = new TokenValidationParameters { IssuerSigningKey = Key, ValidateIssuer = false, ValidateAudience = false };
-            }));
+                services.AddSingleton<ITelemetryChannel>(Telemetry);
+                services.PostConfigure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme, options =>
+                {
+                    options.ConfigurationManager = null;
+                    options.Configuration = new OpenIdConnectConfiguration();
+                    options.TokenValidationParameters = new TokenValidationParameters { IssuerSigningKey = Key, ValidateIssuer = false, ValidateAudience = false };
+                });
+            });
         }
 
         private static string Token() => new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
@@ -119,5 +128,15 @@ namespace Insights.Tests.Provisioning
             await base.DisposeAsync();
             await _outside.DisposeAsync();
         }
+    }
+
+    public class TelemetrySink : ITelemetryChannel
+    {
+        public System.Collections.Concurrent.ConcurrentQueue<ITelemetry> Sent { get; } = new();
+        public bool? DeveloperMode { get; set; }
+        public string EndpointAddress { get; set; }
+        public void Send(ITelemetry item) => Sent.Enqueue(item);
+        public void Flush() { }
+        public void Dispose() { }
     }
 }

@@ -6,6 +6,10 @@ using InsightsProvisioning.Jobs;
 using InsightsProvisioning.Models;
 using InsightsProvisioning.OMS;
 using InsightsProvisioning.Workers;
+using Microsoft.ApplicationInsights;
+using Microsoft.ApplicationInsights.DataContracts;
+using Microsoft.Extensions.DependencyInjection;
+using Util.Telemetry;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging.Abstractions;
 using Xunit;
@@ -113,6 +117,20 @@ namespace Insights.Tests.Provisioning
             await ((BaseProvisioningWorker)_host.Get<IProvisioningWorker>()).RerunPendingTasks(DateTime.UtcNow);
 
             Assert.Equal((ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), Outcome(await _host.FindAsync(interrupted.TenantId)));
+        }
+
+        [Fact]
+        public async Task TelemetryJobCountsTheInstances()
+        {
+            await CreateAsync();
+            using var scope = _host.Services.CreateScope();
+            var context = scope.ServiceProvider.GetRequiredService<TenantInstanceContext>();
+
+            await new TelemetryJob(context, _host.Get<ITelemetryClient>()).Execute(null);
+            _host.Get<TelemetryClient>().Flush();
+
+            var provisioned = _host.Telemetry.Sent.OfType<MetricTelemetry>().Last(m => m.Name == "ProvisionedTenants");
+            Assert.Equal(context.TenantInstances.Count(), provisioned.Sum);
         }
 
         private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);
