@@ -1,9 +1,8 @@
 using System.Net.Http.Headers;
+using System.Net.Http.Json;
 using Microsoft.AspNetCore.Http;
-using System.Text;
 using InsightsProvisioning.Models;
 using Microsoft.ApplicationInsights.Channel;
-using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -11,22 +10,19 @@ using Microsoft.AspNetCore.TestHost;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.IdentityModel.JsonWebTokens;
-using Microsoft.IdentityModel.Protocols.OpenIdConnect;
-using Microsoft.IdentityModel.Tokens;
 using StandIns;
 using Xunit;
 
 namespace Insights.Tests.Provisioning
 {
     /// <summary>
-    /// The provisioning service in a test host, reaching the OMS, Data Factory and Snowflake stand-ins on a free port.
-    /// Tokens (the S2S ones it takes and the ones its API checks) are signed with a test key, and the portal's
-    /// permission API answers that a tenant has no users yet.
+    /// The provisioning service in a test host, reaching the identity, Orchestrator, OMS, Data Factory and Snowflake
+    /// stand-ins on a free port; there the portal's permission API answers that a tenant has no users yet.
     /// </summary>
     public class ProvisioningHost : WebApplicationFactory<InsightsProvisioning.Program>, IAsyncLifetime
     {
-        private static readonly SymmetricSecurityKey Key = new(Encoding.UTF8.GetBytes("provisioning-tests-signing-key-0123456789"));
+        public static readonly Guid EnabledTenant = Guid.NewGuid();
+        public static readonly Guid DisabledTenant = Guid.NewGuid();
         private WebApplication _outside;
 
         public HttpClient Api { get; private set; }
@@ -39,6 +35,13 @@ namespace Insights.Tests.Provisioning
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string>
             {
+                ["Identity:Clients:insights-s2s"] = "insights-s2s-secret",
+                ["Orchestrator:Tenants:0:Id"] = "1",
+                ["Orchestrator:Tenants:0:Key"] = EnabledTenant.ToString(),
+                ["Orchestrator:Tenants:0:Features:Insights.Enabled"] = "True",
+                ["Orchestrator:Tenants:1:Id"] = "2",
+                ["Orchestrator:Tenants:1:Key"] = DisabledTenant.ToString(),
+                ["Orchestrator:Tenants:1:Features:Insights.Enabled"] = "False",
                 ["Snowflake:Users:provisioning"] = "provisioning",
                 ["Snowflake:Database"] = "INSIGHTS",
                 ["Snowflake:Schema"] = "PUBLIC",
@@ -47,15 +50,20 @@ namespace Insights.Tests.Provisioning
             });
             builder.WebHost.UseUrls("http://127.0.0.1:0");
             _outside = builder.Build();
+            IdentityServer.Map(_outside);
+            OrchestratorServer.Map(_outside);
             OmsServer.Map(_outside);
             DataFactoryServer.Map(_outside);
             SnowflakeServer.Map(_outside);
-            _outside.MapPost("/connect/token", () => Results.Ok(new { access_token = Token(), expires_in = 3600 }));
             _outside.MapGet("/api/User/{organizationId}/{tenantId}", () => Results.Ok(Array.Empty<object>()));
             await _outside.StartAsync();
 
+            var token = await new HttpClient().PostAsync(_outside.Urls.First() + "/connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["grant_type"] = "client_credentials", ["client_id"] = "insights-s2s", ["client_secret"] = "insights-s2s-secret", ["scope"] = "Insights",
+            }));
             Api = CreateClient();
-            Api.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Token());
+            Api.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (await token.Content.ReadFromJsonAsync<Dictionary<string, object>>())["access_token"].ToString());
         }
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
@@ -67,30 +75,15 @@ namespace Insights.Tests.Provisioning
                 ["ApplicationInsights:ConnectionString"] = "InstrumentationKey=00000000-0000-0000-0000-000000000001",
                 ["Cis:url"] = outside,
                 ["Oms:url"] = outside,
+                ["CloudPlatform:base_url"] = outside,
                 ["Permission:url"] = outside,
                 ["DataFactory:url"] = outside,
                 ["DataFactory:tokenUrl"] = outside + "/connect/token",
                 ["Snowflake:user"] = $"provisioning;port={new Uri(outside).Port};scheme=http",
             };
             builder.ConfigureAppConfiguration(configuration => configuration.AddInMemoryCollection(settings));
-            builder.ConfigureTestServices(services =>
-            {
-                services.AddSingleton<ITelemetryChannel>(Telemetry);
-                services.PostConfigure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme, options =>
-                {
-                    options.ConfigurationManager = null;
-                    options.Configuration = new OpenIdConnectConfiguration();
-                    options.TokenValidationParameters = new TokenValidationParameters { IssuerSigningKey = Key, ValidateIssuer = false, ValidateAudience = false };
-                });
-            });
+            builder.ConfigureTestServices(services => services.AddSingleton<ITelemetryChannel>(Telemetry));
         }
-
-        private static string Token() => new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
-        {
-            Subject = new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim("client_id", "oms") }),
-            Expires = DateTime.UtcNow.AddHours(1),
-            SigningCredentials = new SigningCredentials(Key, SecurityAlgorithms.HmacSha256),
-        });
 
         public T Get<T>() => Services.GetRequiredService<T>();
 

@@ -133,6 +133,25 @@ namespace Insights.Tests.Provisioning
             Assert.Equal(context.TenantInstances.Count(), provisioned.Sum);
         }
 
+        [Fact]
+        public async Task OrchestratorTenantJobProvisionsTheTenantsWithInsightsEnabled()
+        {
+            var disabled = ProvisioningHost.DisabledTenant;
+            await _host.SeedAsync(new TenantInstance
+            {
+                TenantId = disabled, OrganizationId = disabled, ServiceType = "insights", Status = ServiceInstanceStatus.ENABLED, State = ProvisioningStatus.FINISHED,
+            });
+            using var scope = _host.Services.CreateScope();
+
+            using (var job = ActivatorUtilities.CreateInstance<OrchestratorTenantJob>(scope.ServiceProvider))
+            {
+                await job.Execute(null);
+            }
+
+            Assert.Equal((ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), Outcome(await _host.WaitForRunAsync(ProvisioningHost.EnabledTenant)));
+            Assert.Equal((ServiceInstanceStatus.DELETED, ProvisioningStatus.FINISHED), Outcome(await _host.WaitForRunAsync(disabled)));
+        }
+
         private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);
     }
 }
