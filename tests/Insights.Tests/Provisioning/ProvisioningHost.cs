@@ -35,7 +35,7 @@ namespace Insights.Tests.Provisioning
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Configuration.AddInMemoryCollection(new Dictionary<string, string>
             {
-                ["Identity:Clients:insights-s2s"] = "insights-s2s-secret",
+                ["Identity:Clients:3343d3b8-34d1-49a4-9bec-3cfe398483ab"] = "insights-s2s-secret",
                 ["Orchestrator:Tenants:0:Id"] = "1",
                 ["Orchestrator:Tenants:0:Key"] = EnabledTenant.ToString(),
                 ["Orchestrator:Tenants:0:Features:Insights.Enabled"] = "True",
@@ -60,7 +60,7 @@ namespace Insights.Tests.Provisioning
 
             var token = await new HttpClient().PostAsync(_outside.Urls.First() + "/connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
             {
-                ["grant_type"] = "client_credentials", ["client_id"] = "insights-s2s", ["client_secret"] = "insights-s2s-secret", ["scope"] = "Insights",
+                ["grant_type"] = "client_credentials", ["client_id"] = "3343d3b8-34d1-49a4-9bec-3cfe398483ab", ["client_secret"] = "insights-s2s-secret", ["scope"] = "Insights",
             }));
             Api = CreateClient();
             Api.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (await token.Content.ReadFromJsonAsync<Dictionary<string, object>>())["access_token"].ToString());
