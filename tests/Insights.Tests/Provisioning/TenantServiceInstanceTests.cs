@@ -16,6 +16,13 @@ using Xunit;
 
 namespace Insights.Tests.Provisioning
 {
+    /// <summary>The stand-ins keep their tenants and users in static state: these tests run alone.</summary>
+    [CollectionDefinition(nameof(TenantServiceInstanceTests), DisableParallelization = true)]
+    public class StandInsCollection
+    {
+    }
+
+    [Collection(nameof(TenantServiceInstanceTests))]
     public class TenantServiceInstanceTests : IClassFixture<ProvisioningHost>
     {
         private const string Instances = "api/tenantserviceinstances";
