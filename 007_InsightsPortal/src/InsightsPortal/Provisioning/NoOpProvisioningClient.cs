@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Provisioning;
 
@@ -9,6 +10,11 @@ namespace InsightsPortal.Provisioning
     /// </summary>
     public class NoOpProvisioningClient : IProvisioningClient
     {
+        /// <summary>A typed HTTP client of Startup; it sends nothing.</summary>
+        public NoOpProvisioningClient(HttpClient httpClient)
+        {
+        }
+
         public Task<TenantServiceInstanceDto> TenantserviceinstancesGETAsync(string serviceType, Guid tenantId)
         {
             return Task.FromResult(new TenantServiceInstanceDto { TenantId = tenantId, ServiceType = serviceType, Status = ServiceInstanceStatus.Enabled });

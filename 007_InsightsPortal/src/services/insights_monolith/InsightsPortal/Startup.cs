@@ -58,7 +58,6 @@ using Looker.RTL.Session;
 using Microsoft.AspNetCore.Rewrite;
 using Microsoft.FeatureManagement;
 using OrchestratorCommon.Orchestrator;
-using OrchestratorCommon.Orchestrator.Exceptions;
 using OrchestratorCommon.Orchestrator.Services;
 using System.Reflection;
 using Serilog;
@@ -248,7 +247,7 @@ namespace InsightsPortal
                 };
             });
 
-            authenticationBuilder.AddJwtBearer(scheme: "CIS",
+            authenticationBuilder.AddJwtBearer(authenticationScheme: "CIS",
                 (options) =>
                 {
                     options.Authority = identityEndpoint;
@@ -335,21 +334,6 @@ namespace InsightsPortal
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
         {
-            app.UseSwagger();
-
-            // Swagger UI configuration
-            // Inspired from https://learn.microsoft.com/en-us/aspnet/core/tutorials/getting-started-with-swashbuckle?view=aspnetcore-7.0&tabs=netcore-cli#customize-the-swagger-ui-page
-            app.UseSwaggerUI(c =>
-            {
-                // .PathBase is the equivalent to X-UiPath-Internal-TenantName, the path url after the domain,
-                // e.g. the `/:accountName/:tenantName/insights_` part of the url,
-                // which needs to be attached to the swagger endpoints to make the APIs accessible from the browser
-                var pathBase = Configuration["WebServer:PathBase"] ?? string.Empty;
-                c.SwaggerEndpoint($"{pathBase}/swagger/Portal/swagger.json", "Insights Portal Service");
-                c.SwaggerEndpoint($"{pathBase}/swagger/Permissions/swagger.json", "Insights Permissions S2S Apis");
-                c.SwaggerEndpoint($"{pathBase}/swagger/PermissionsJwt/swagger.json", "Insights Permissions Client Apis");
-            });
-
             if (IsMsi)
             {
                 app.UsePathBase("/insights");
@@ -368,6 +352,21 @@ namespace InsightsPortal
                 app.UseExceptionHandler("/error");
                 app.UseHsts();
             }
+
+            app.UseSwagger();
+
+            // Swagger UI configuration
+            // Inspired from https://learn.microsoft.com/en-us/aspnet/core/tutorials/getting-started-with-swashbuckle?view=aspnetcore-7.0&tabs=netcore-cli#customize-the-swagger-ui-page
+            app.UseSwaggerUI(c =>
+            {
+                // .PathBase is the equivalent to X-UiPath-Internal-TenantName, the path url after the domain,
+                // e.g. the `/:accountName/:tenantName/insights_` part of the url,
+                // which needs to be attached to the swagger endpoints to make the APIs accessible from the browser
+                var pathBase = Configuration["WebServer:PathBase"] ?? string.Empty;
+                c.SwaggerEndpoint($"{pathBase}/swagger/Portal/swagger.json", "Insights Portal Service");
+                c.SwaggerEndpoint($"{pathBase}/swagger/Permissions/swagger.json", "Insights Permissions S2S Apis");
+                c.SwaggerEndpoint($"{pathBase}/swagger/PermissionsJwt/swagger.json", "Insights Permissions Client Apis");
+            });
 
             app.UseWhen(context => context.Request.Path.StartsWithSegments("/api/User")
             || context.Request.Path.StartsWithSegments("/api/Role")
