@@ -35,6 +35,7 @@ namespace StandIns
             public string FirstName { get; set; }
             public string LastName { get; set; }
             public string Email { get; set; }
+            public string TimeZone { get; set; }
             public bool IsDisabled { get; set; }
             public string PersonalFolderId { get; set; }
             public string EmbedGroupFolderId { get; set; }
@@ -539,6 +540,7 @@ namespace StandIns
                 }
                 user.FirstName = (string)embed["first_name"];
                 user.LastName = (string)embed["last_name"];
+                user.TimeZone = (string)embed["user_timezone"];
                 user.Permissions = embed["permissions"]?.AsArray().Select(p => (string)p).ToList() ?? new();
                 if (embed["user_attributes"] is JsonObject attributes)
                 {

@@ -35,7 +35,8 @@ namespace StandIns
                     Args = args,
                     ContentRootPath = AppContext.BaseDirectory,
                 });
-                builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "StandIns.appsettings.json"), optional: true);
+                builder.Configuration.AddJsonFile(Path.Combine(AppContext.BaseDirectory, "StandIns.appsettings.json"), optional: true)
+                    .AddCommandLine(args);
                 var port = builder.Configuration[$"Ports:{name}"];
                 builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
                 var app = builder.Build();
