@@ -20,6 +20,12 @@ namespace StandIns
         public static async Task Main(string[] args)
         {
             var apps = await StartAsync(args);
+            var smtp = apps[0].Configuration.GetSection("Smtp");
+            var maildir = Path.Combine(Path.GetTempPath(), "insights-smtp");
+            using var smtpServer = await SmtpServer.StartAsync(int.Parse(smtp["Port"]), smtp["UserName"], smtp["Password"], maildir);
+            Console.WriteLine(smtpServer != null
+                ? $"SMTP server on 127.0.0.1:{smtp["Port"]}, messages in {maildir}/new"
+                : "SMTP server not started: it needs Debian's python3-aiosmtpd (apt-get install python3-aiosmtpd)");
             Console.WriteLine("Stand-ins running; Ctrl+C stops them.");
             await Task.WhenAll(apps.Select(app => app.WaitForShutdownAsync()));
         }

@@ -77,7 +77,7 @@ namespace InsightsPortal.Email
             {
                 telemetryClient.TrackTrace("[SendGrid Server Config] SendGridApiKey Exists.");
 
-                var sendGridClient = new SendGridClient(sendGridApiKey);
+                var sendGridClient = new SendGridClient(sendGridApiKey, configuration["SendGrid:host"]);
                 var emailService = new SendGridEmailService(sendGridClient, telemetryClient);
                 var handler = new SendGridEmailServiceHandler(telemetryClient, configuration, emailService);
 
