@@ -118,7 +118,7 @@ namespace StandIns
                     if (path.StartsWith("/api/4.0/") && path != "/api/4.0/login")
                     {
                         var header = context.Request.Headers.Authorization.ToString();
-                        var token = header.StartsWith("Bearer ") ? header[7..] : header.StartsWith("token ") ? header[6..] : "";
+                        var token = header.StartsWith("Bearer ") ? header[7..] : "";
                         string userId;
                         lock (gate)
                         {
@@ -210,8 +210,6 @@ namespace StandIns
                         var user = users.FirstOrDefault(u => u.Id == id);
                         if (user == null) return Error(StatusCodes.Status404NotFound, "Not found");
                         if (body?["is_disabled"] != null) user.IsDisabled = (bool)body["is_disabled"];
-                        if (body?["first_name"] != null) user.FirstName = (string)body["first_name"];
-                        if (body?["last_name"] != null) user.LastName = (string)body["last_name"];
                         return Json(UserJson(user));
                     });
                 });
@@ -220,18 +218,10 @@ namespace StandIns
                     Json(Array(folders.Where(f => (name == null || string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase))
                         && (parent_id == null || f.ParentId == parent_id))))));
 
-                api.MapGet("/folders/{id}", (string id) => Locked(() =>
-                {
-                    var folder = folders.FirstOrDefault(f => f.Id == id);
-                    return folder == null ? Error(StatusCodes.Status404NotFound, "Not found") : Json(folder);
-                }));
-
                 api.MapGet("/folders/{id}/dashboards", (string id) => Locked(() =>
                     folders.Any(f => f.Id == id)
                         ? Json(new JsonArray(dashboards.Where(d => d.FolderId == id && !d.Deleted).Select(d => (JsonNode)DashboardJson(d)).ToArray()))
                         : Error(StatusCodes.Status404NotFound, "Not found")));
-
-                api.MapGet("/folders/{id}/children", (string id) => Locked(() => Json(Array(folders.Where(f => f.ParentId == id)))));
 
                 api.MapPost("/folders", async (HttpRequest request) =>
                 {

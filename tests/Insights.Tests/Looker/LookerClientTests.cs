@@ -30,9 +30,9 @@ public class LookerClientTests : IClassFixture<LookerStandIn>
         var second = new Recorder();
 
         var me = await looker.LookerClient(first).GetResponseAsync(ApiEndpoints.Me, HttpMethod.Get);
-        var folders = await looker.LookerClient(second).GetResponseAsync(ApiEndpoints.FolderWithId("lookml"), HttpMethod.Get);
+        var attributes = await looker.LookerClient(second).GetResponseAsync(ApiEndpoints.UserAttributes, HttpMethod.Get);
 
-        Assert.True(me.IsSuccessStatusCode && folders.IsSuccessStatusCode);
+        Assert.True(me.IsSuccessStatusCode && attributes.IsSuccessStatusCode);
         var all = first.Requests.Concat(second.Requests).ToList();
         Assert.Single(all, r => r.RequestUri.AbsolutePath == "/api/4.0/login");
         Assert.Single(all.Where(r => r.Headers.Authorization != null).Select(r => r.Headers.Authorization.Parameter).Distinct());
@@ -79,5 +79,26 @@ public class LookerClientTests : IClassFixture<LookerStandIn>
         var found = await portal.GetAsync<Folder[]>(ApiEndpoints.SearchFolderByNameAndParent("Reports", parent.Id));
 
         Assert.Equal(wanted.Id, Assert.Single(found.Result).Id);
+    }
+
+    [Fact]
+    public async Task An_embed_user_is_disabled_and_enabled_by_identity_user_and_tenant()
+    {
+        var portal = looker.PortalClient();
+        var (userId, tenantId) = (Guid.NewGuid().ToString(), Guid.NewGuid().ToString());
+        var externalId = LookerHelpers.GetExternalUserId(userId, tenantId);
+        var sso = await portal.PostAsync<InsightsPortal.Looker.UrlResponse>(ApiEndpoints.EmbedSsoUrl, new InsightsPortal.Looker.SsoEmbedParams
+        {
+            TargetUrl = "http://127.0.0.1/embed/dashboards-next/1", ExternalUserId = externalId, ExternalGroupId = tenantId, FirstName = "Ada",
+        });
+        Assert.True((await portal.GetAsync<string>(sso.Result.Url)).IsSuccess);
+
+        await looker.LookerClient().UpdateLookerUserDisabledAsync(userId, tenantId, isDisabled: true);
+        var disabled = await portal.GetAsync<User>(ApiEndpoints.UserFromExternalUserId(externalId));
+        await looker.LookerClient().UpdateLookerUserDisabledAsync(userId, tenantId, isDisabled: false);
+        var enabled = await portal.GetAsync<User>(ApiEndpoints.UserFromExternalUserId(externalId));
+
+        Assert.Equal((true, false), (disabled.Result.IsDisabled, enabled.Result.IsDisabled));
+        await looker.LookerClient().UpdateLookerUserDisabledAsync(Guid.NewGuid().ToString(), tenantId, isDisabled: true); // no such Looker user: nothing to do
     }
 }
