@@ -53,6 +53,7 @@ namespace InsightsPortal.Permission
             else if (!user.Roles.Where(r => r.Id == adminRole.Id).Any())
             {
                 _telemetry.TrackTrace($"Adding admin role to user {userId}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Information);
+                user.Roles = user.Roles.Where(r => roles.Any(t => t.Id == r.Id)).ToList();
                 user.Roles.Add(new UserRoleDto { Id = adminRole.Id, Name = adminRole.Name });
                 await _users.UpdateUser(organizationId, tenantId, userId, user);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 
@@ -31,15 +32,16 @@ namespace Provisioning
         public string BaseUrl => _baseUrl();
     }
 
+    /// <summary>Read from and written as the provisioning service's status names.</summary>
     public enum ServiceInstanceStatus
     {
         Unset,
-        Enabling,
-        Enabled,
-        Disabling,
-        Disabled,
-        Deleting,
-        Deleted,
+        [EnumMember(Value = "ENABLE_REQUESTED")] Enabling,
+        [EnumMember(Value = "ENABLED")] Enabled,
+        [EnumMember(Value = "DISABLE_REQUESTED")] Disabling,
+        [EnumMember(Value = "DISABLED")] Disabled,
+        [EnumMember(Value = "DELETE_REQUESTED")] Deleting,
+        [EnumMember(Value = "DELETED")] Deleted,
     }
 
     public class TenantServiceInstanceDto
