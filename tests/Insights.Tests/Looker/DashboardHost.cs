@@ -17,8 +17,8 @@ using Xunit;
 namespace Insights.Tests.Looker;
 
 /// <summary>
-/// The portal's own Program and Startup (Development settings) in a test host, with the identity, Looker, Orchestrator
-/// and licence stand-ins on free loopback ports. The licence server is off (the jobs begin behind the licence check,
+/// The portal's own Program and Startup (Development settings) in a test host, with the identity, Looker, Orchestrator,
+/// licence and Snowflake stand-ins on free loopback ports. The licence server is off (the jobs begin behind the licence check,
 /// as the code allows). "admin" holds the roles Admin and Designer, "viewer" Viewer.
 /// </summary>
 public sealed class DashboardHost : IAsyncLifetime
@@ -45,6 +45,7 @@ public sealed class DashboardHost : IAsyncLifetime
             ["CloudPlatform:base_url"] = await StandInAsync(OrchestratorServer.Map),
             ["Licensing:url"] = await StandInAsync(LicensingServer.Map),
             ["FeatureFlags:useLicenseServer"] = "false",
+            ["Snowflake:user"] = $"portal;port={new Uri(await StandInAsync(SnowflakeServer.Map)).Port};scheme=http",
         };
         _portal = new WebApplicationFactory<InsightsPortal.Program>().WithWebHostBuilder(b => b
             .ConfigureLogging(l => l.ClearProviders())
