@@ -1,4 +1,4 @@
-// Stand-in for the Azure Data Factory management API (shared/PLAN.md). Not part of the product: a pipeline run
+// Stand-in for the Azure Data Factory management API. Not part of the product: a pipeline run
 // request (Pipelines_CreateRun, as Microsoft.Azure.Management.DataFactory 4.7.0's CreateRunAsync sends it) starts a
 // run, kept in memory with its parameters, and answers its new run id.
 using System.Collections.Concurrent;

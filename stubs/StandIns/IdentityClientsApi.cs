@@ -1,5 +1,5 @@
-// Stand-in for the identity server's client registration API (api/ApiResource, api/Client) that the 010 tool calls
-// (shared/PLAN.md). Not part of the product.
+// Stand-in for the identity server's client registration API (api/ApiResource, api/Client) that the 010 tool calls.
+// Not part of the product.
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 

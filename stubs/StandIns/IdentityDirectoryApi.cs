@@ -1,5 +1,5 @@
 // Stand-in for the identity server's Directory API (resolve a user, group membership) that the permission service
-// and the portal call through the UiPath.IdentityServer.Client replacement (shared/PLAN.md). Not part of the product.
+// and the portal call through the UiPath.IdentityServer.Client replacement. Not part of the product.
 // Users and their groups are seeded from "Identity:Users" in appsettings.json and kept in memory.
 namespace StandIns
 {

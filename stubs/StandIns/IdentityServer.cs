@@ -1,4 +1,4 @@
-// Stand-in for the identity server (Cis:url): OIDC discovery, signing keys, tokens and the Directory calls (shared/PLAN.md). Not part of the product.
+// Stand-in for the identity server (Cis:url): OIDC discovery, signing keys, tokens and the Directory calls. Not part of the product.
 // Tokens are RS256 JWTs signed with a key made at start; /connect/token gives client-credentials tokens to the clients
 // of "Identity:Clients" (id: secret) and user tokens (grant_type=password) to the users of "Identity:Users".
 using System.Collections.Concurrent;

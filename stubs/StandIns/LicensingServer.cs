@@ -1,4 +1,4 @@
-// Stand-in for the licence service (Licensing:url); it always refuses (shared/PLAN.md). Not part of the product.
+// Stand-in for the licence service (Licensing:url); it always refuses. Not part of the product.
 // It answers at once: user licensing is enabled for every account, and every other call (a user's licence session,
 // an allocation) is refused with 403. The routes are those of the LicenseResourceManager and LicenseAccountant
 // replacements in stubs/Libraries, under any prefix (the client factory puts "{organizationId}/{route}" first).

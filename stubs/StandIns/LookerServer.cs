@@ -1,5 +1,5 @@
 // Stand-in for the Looker host (API 4.0, signed embed login, PDF rendering, and the internal mail-settings API of its
-// admin pages) that the portal, the permission service and provisioning call (shared/PLAN.md). Not part of the
+// admin pages) that the portal, the permission service and provisioning call. Not part of the
 // product. Folders, LookML dashboards, user attributes and the credentials are seeded from "Looker" in
 // appsettings.json; dashboards, folders, users, groups, attribute values and render tasks are kept in memory.
 using System.Net.Sockets;

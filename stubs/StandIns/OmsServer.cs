@@ -1,4 +1,4 @@
-// Stand-in for the OMS (organization service) (shared/PLAN.md). Not part of the product: it keeps in memory the
+// Stand-in for the OMS (organization service). Not part of the product: it keeps in memory the
 // status of each service of each tenant, set with PATCH and read back, as 006's HttpOmsClient calls them. A tenant is
 // known once a status was set for it; a service set to "Deleted" is taken off the tenant.
 using System.Collections.Concurrent;

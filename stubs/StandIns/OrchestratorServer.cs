@@ -1,4 +1,4 @@
-// Stand-in for the Orchestrator (shared/PLAN.md). Not part of the product.
+// Stand-in for the Orchestrator. Not part of the product.
 // Tenants, their settings (time zone, language), feature values, roles and users are seeded from "Orchestrator:Tenants" in
 // appsettings.json and kept in memory; every tenant's host licence is unlicensed. Calls need a Bearer token from the
 // identity stand-in. The routes answer both at the host (CloudPlatform:base_url) and under

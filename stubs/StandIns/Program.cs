@@ -1,4 +1,4 @@
-// Stand-in servers for the outside hosts of the Insights services (shared/PLAN.md). Not part of the product:
+// Stand-in servers for the outside hosts of the Insights services. Not part of the product:
 // each server answers on its own loopback port what the programs' code calls, so that they run on this machine.
 namespace StandIns
 {

@@ -1,4 +1,4 @@
-// Stand-in for the SendGrid mail service (shared/PLAN.md). Not part of the product: POST /v3/mail/send takes a message
+// Stand-in for the SendGrid mail service. Not part of the product: POST /v3/mail/send takes a message
 // from a caller with the API key of "SendGrid:ApiKey" (Bearer), checks what SendGrid requires (a sender, recipients,
 // a content or a template), keeps it in Sent and answers 202 with its message id, as SendGrid does.
 using System.Collections.Concurrent;

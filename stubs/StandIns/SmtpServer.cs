@@ -1,4 +1,4 @@
-// Starts the SMTP server of the stand-ins (shared/PLAN.md): Debian's aiosmtpd run by /usr/bin/python3 through
+// Starts the SMTP server of the stand-ins: Debian's aiosmtpd run by /usr/bin/python3 through
 // SmtpServer.py, as a child process. Not part of the product.
 using System.Diagnostics;
 

@@ -1,4 +1,4 @@
-# SMTP server of the stand-ins (shared/PLAN.md): Debian's aiosmtpd (python3-aiosmtpd), keeping each message it takes
+# SMTP server of the stand-ins: Debian's aiosmtpd (python3-aiosmtpd), keeping each message it takes
 # in a maildir (one file a message under <maildir>/new). Not part of the product. The portal's SmtpEmailService always
 # logs in, and aiosmtpd's command line has no login option, so this starts it with AUTH (PLAIN, LOGIN) offered without
 # TLS, for the one user it is given.

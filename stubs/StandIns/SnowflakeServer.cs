@@ -1,4 +1,4 @@
-// Stand-in for Snowflake (shared/PLAN.md): answers the REST calls of the Snowflake.Data driver (login, query, heartbeat,
+// Stand-in for Snowflake: answers the REST calls of the Snowflake.Data driver (login, query, heartbeat,
 // session close) and runs the SQL on DuckDB in process (one in-memory DuckDB, one connection per session). At its start
 // it makes the database and schemas named in its settings (the portal's, where it runs the schema file, and the
 // provisioning's staging schema) and knows the users of its settings. Not part of the product.

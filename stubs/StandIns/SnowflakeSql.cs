@@ -1,4 +1,4 @@
-// Stand-in for Snowflake (shared/PLAN.md), its SQL part: takes the SQL text that the Snowflake.Data driver sends, checks
+// Stand-in for Snowflake, its SQL part: takes the SQL text that the Snowflake.Data driver sends, checks
 // that it holds one statement, rewrites the few forms where Snowflake's dialect and DuckDB's differ (the rule table
 // below), and puts the bound values in place of the `?` markers. Not part of the product.
 using System.Globalization;

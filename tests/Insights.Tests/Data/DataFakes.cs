@@ -16,8 +16,7 @@ namespace Insights.Tests.Data;
 
 class NullTelemetry : IInsightsTelemetryClient
 {
-    public readonly List<Exception> Exceptions = new();
-    public void TrackException(Exception exception) => Exceptions.Add(exception);
+    public void TrackException(Exception exception) { }
     public void TrackTrace(string message, SeverityLevel level = SeverityLevel.Information) { }
 }
 

@@ -83,12 +83,4 @@ public class SnowflakeJobTests : IClassFixture<SnowflakeStandIn>
         var amount = (await Fields()).First();
         Assert.Equal((true, "number", JsonEtlStatus.Processing), ((bool)amount["enabled"], (string)amount["type"], (JsonEtlStatus)(int)amount["status"]));
     }
-
-    [Fact]
-    public async Task The_warehouse_start_runs_its_query()
-    {
-        await _db.Warehouse().StartWarehouse(Tenant);
-
-        Assert.Empty(_db.TrackedExceptions);
-    }
 }

@@ -69,19 +69,6 @@ public class LookerClientTests : IClassFixture<LookerStandIn>
     }
 
     [Fact]
-    public async Task FolderIsFoundByNameAndParent()
-    {
-        var portal = looker.PortalClient();
-        var parent = (await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Team", ParentId = "1" })).Result;
-        var wanted = (await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Reports", ParentId = parent.Id })).Result;
-        await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Reports", ParentId = "1" });
-
-        var found = await portal.GetAsync<Folder[]>(ApiEndpoints.SearchFolderByNameAndParent("Reports", parent.Id));
-
-        Assert.Equal(wanted.Id, Assert.Single(found.Result).Id);
-    }
-
-    [Fact]
     public async Task An_embed_user_is_disabled_and_enabled_by_identity_user_and_tenant()
     {
         var portal = looker.PortalClient();

@@ -25,7 +25,7 @@ using static Insights.Tests.Portal.PortalHost;
 
 namespace Insights.Tests.Portal;
 
-// The tenant, permission bootstrap and routing jobs of the portal (issue 10) through its controllers, on premises
+// The tenant, permission bootstrap and routing jobs of the portal through its controllers, on premises
 // (Development settings) and in the cloud mode, and its background jobs as Quartz runs them.
 public class TenantJobTests
 {

@@ -8,6 +8,7 @@ using InsightsProvisioning.OMS;
 using InsightsProvisioning.Workers;
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Util.Telemetry;
 using Microsoft.Extensions.Configuration;
@@ -127,17 +128,27 @@ namespace Insights.Tests.Provisioning
         }
 
         [Fact]
-        public async Task TelemetryJobCountsTheInstances()
+        public async Task TelemetryJobCountsTheInstancesByStatusAndState()
         {
-            await CreateAsync();
-            using var scope = _host.Services.CreateScope();
-            var context = scope.ServiceProvider.GetRequiredService<TenantInstanceContext>();
+            var context = new TenantInstanceContext(new DbContextOptionsBuilder<TenantInstanceContext>().UseInMemoryDatabase(Guid.NewGuid().ToString()).Options);
+            foreach (var (status, state) in new[]
+            {
+                (ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), (ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED),
+                (ServiceInstanceStatus.ENABLED, ProvisioningStatus.RUNNING), (ServiceInstanceStatus.ENABLE_REQUESTED, ProvisioningStatus.PENDING),
+                (ServiceInstanceStatus.DELETED, ProvisioningStatus.FINISHED), (ServiceInstanceStatus.DELETED, ProvisioningStatus.FAILED_RECOVERABLE),
+                (ServiceInstanceStatus.DISABLED, ProvisioningStatus.FAILED_UNRECOVERABLE),
+            })
+            {
+                context.Add(new TenantInstance { TenantId = Guid.NewGuid(), OrganizationId = Guid.NewGuid(), ServiceType = "insights", Status = status, State = state });
+            }
+            await context.SaveChangesAsync();
 
             await new TelemetryJob(context, _host.Get<ITelemetryClient>()).Execute(null);
             _host.Get<TelemetryClient>().Flush();
 
-            var provisioned = _host.Telemetry.Sent.OfType<MetricTelemetry>().Last(m => m.Name == "ProvisionedTenants");
-            Assert.Equal(context.TenantInstances.Count(), provisioned.Sum);
+            double Metric(string name) => _host.Telemetry.Sent.OfType<MetricTelemetry>().Last(m => m.Name == name).Sum;
+            Assert.Equal(new double[] { 7, 2, 1, 1, 1, 2 },
+                new[] { "ProvisionedTenants", "EnabledTenants", "DeletedTenants", "RecoverableFailedTenants", "TerminalFailedTenants", "InProgressTenants" }.Select(Metric));
         }
 
         [Fact]

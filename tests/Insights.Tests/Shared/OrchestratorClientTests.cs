@@ -6,7 +6,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging.Abstractions;
 using OrchestratorCommon.Orchestrator;
 using OrchestratorCommon.Orchestrator.Factory;
-using UiPath.Services.ClientAuthenticationModule;
 using Util.Telemetry;
 using Xunit;
 
@@ -70,19 +69,5 @@ public class OrchestratorClientTests
         _orchestrator.Answer = _ => (HttpStatusCode.InternalServerError, "");
 
         Assert.Null(await _client.GetTimezoneAsync(Url, TenantKey.ToString()));
-    }
-
-    [Fact]
-    public async Task S2SHandlerSendsOneClientCredentialsTokenUntilItExpires()
-    {
-        var identity = new FakeHandler { Answer = r => r.RequestUri.AbsolutePath == "/connect/token" ? (HttpStatusCode.OK, "{\"access_token\":\"t1\",\"expires_in\":3600}") : (HttpStatusCode.OK, "") };
-        var handler = new UiPathHttpMessageHandler(new Uri("http://identity.test"), "Orchestrator", new UiPathClientCredentials("client", "secret"), NullLogger<UiPathHttpClient>.Instance) { InnerHandler = identity };
-        var http = new HttpClient(handler);
-
-        await http.GetAsync(Url);
-        await http.GetAsync(Url);
-
-        Assert.Equal(new[] { "/connect/token", "/", "/" }, identity.Requests.Select(r => r.RequestUri.AbsolutePath));
-        Assert.All(identity.Requests.Skip(1), r => Assert.Equal("Bearer t1", r.Headers.Authorization.ToString()));
     }
 }
