@@ -65,7 +65,6 @@ public sealed class SnowflakeStandIn : IAsyncLifetime
     public async Task PipelineWritesAsync(string sql)
         => await Accessor.ExecuteNonQueryAsync(Factory.CreateQueryCommand(QueryCommandType.Insert, sql.Replace("@schema", Query.GetSchema())));
 
-
     public RoiManualValuesController RoiManualValues() => Signed(new RoiManualValuesController(
         new MetadataHandler(Settings, Accessor, _telemetry, Factory, Roi, Query), new MemoryCache(new MemoryCacheOptions()), _telemetry, new Allow()));
 
