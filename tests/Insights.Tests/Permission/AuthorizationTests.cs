@@ -1,4 +1,9 @@
 using System.Net;
+using System.Security.Claims;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
+using PermissionService;
+using PermissionService.AuthZ;
 using PermissionService.Dto;
 using Xunit;
 using static Insights.Tests.Permission.PermissionHost;
@@ -52,5 +57,29 @@ public class AuthorizationTests
 
         var response = await host.SendAsync(HttpMethod.Post, "api/Authorization", Ask(Ada, "insights:dashboard:view", string.Format(resource, Organization)), Ada);
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+    }
+
+    [Fact]
+    public async Task The_policy_asks_the_actions_of_every_policy_attribute_of_the_endpoint()
+    {
+        var http = new DefaultHttpContext();
+        http.Request.Headers["X-UiPath-Internal-AccountId"] = Organization.ToString();
+        http.Request.Headers["X-UiPath-Internal-TenantId"] = Tenant.ToString();
+        http.Items["UserId"] = Ada.ToString();
+        http.SetEndpoint(new Endpoint(null, new EndpointMetadataCollection(
+            new PolicyAuthorizeAttribute("insights:management:edit"), new PolicyAuthorizeAttribute("insights:management:view")), "controller and action"));
+        var requirement = new PolicyResourceRequirement("insights");
+        var context = new AuthorizationHandlerContext(new[] { requirement }, new ClaimsPrincipal(), null);
+
+        await new PolicyAuthorizationHandler(new HttpContextAccessor { HttpContext = http },
+            new[] { new Grants("insights:management:view") }, new RecordingTelemetry()).HandleAsync(context);
+
+        Assert.False(context.HasSucceeded);
+    }
+
+    private class Grants(string granted) : IPermissionChecker
+    {
+        public Task<bool> IsGrantedAsync(Guid userId, string action, string resource) => Task.FromResult(action == granted);
+        public Task<List<bool>> IsGrantedBulkAsync(Guid userId, IList<ActionResource> actionResources) => throw new NotSupportedException();
     }
 }

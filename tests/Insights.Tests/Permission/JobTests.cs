@@ -47,21 +47,26 @@ public class JobTests
     {
         await using var host = await StartAsync();
         await AddUserAsync(host, Ada);
+        await AddUserAsync(host, Bob);
         await RemoveAsync(host, Ada);
+        await RemoveAsync(host, Bob);
         host.Looker.OnUpdate = () =>
         {
             host.Looker.OnUpdate = () => { };
+            var first = Guid.Parse(host.Looker.Updates[0].User);
             host.WithDb(db =>
             {
-                db.TenantUsers.IgnoreQueryFilters().Single().Undelete();
+                db.TenantUsers.IgnoreQueryFilters().Single(t => t.UsersId == first).Undelete();
                 return db.SaveChanges();
             });
         };
 
         await host.RunJobAsync<TenantUserCleanupJob>();
         Assert.Contains(("TenantUserCleanupJobProcessingFailedConcurrency", 1.0), host.Telemetry.Metrics);
+        Assert.Contains(("TenantUserCleanupJobProcessingSucceeded", 1.0), host.Telemetry.Metrics); // the other user's
 
         await host.RunJobAsync<TenantUserCleanupJob>();
-        Assert.Equal((Ada.ToString(), Tenant.ToString(), false), host.Looker.Updates.Last());
+        Assert.Equal((host.Looker.Updates[0].User, Tenant.ToString(), false), host.Looker.Updates.Last());
+        Assert.Equal(3, host.Looker.Updates.Count);
     }
 }

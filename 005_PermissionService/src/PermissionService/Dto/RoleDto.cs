@@ -33,13 +33,13 @@ namespace PermissionService.Dto
         public override bool Equals(object obj)
         {
             if (obj is RoleDto role)
-                return Id.Equals(role.Id) && Name == role.Name && Actions.Count == role.Actions.Count && Resource == role.Resource;
+                return Id.Equals(role.Id) && Name == role.Name && Actions.SequenceEqual(role.Actions) && Resource == role.Resource;
             return false;
         }
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(Id, Name, Actions, Resource);
+            return HashCode.Combine(Id, Name, Actions?.Count, Resource);
         }
     }
 }

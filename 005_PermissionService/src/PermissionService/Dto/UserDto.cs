@@ -39,7 +39,7 @@ namespace PermissionService.Dto
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(Id, Name, Email, Roles);
+            return HashCode.Combine(Id, Name, Email, Roles?.Count);
         }
     }
 }

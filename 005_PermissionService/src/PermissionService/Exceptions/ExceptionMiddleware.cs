@@ -39,6 +39,10 @@ namespace PermissionService.Exceptions
 
             if (exceptionInfo != null)
             {
+                if (httpContext.Response.HasStarted)
+                {
+                    exceptionInfo.Throw();
+                }
                 await HandleExceptionAsync(httpContext, exceptionInfo, logger);
             }
         }

@@ -240,7 +240,7 @@ namespace PermissionService.Controllers
                 var _ = Task.Run(async () =>
                 {
                     await _lookerClient.UpdateLookerUserDisabledAsync(userAndCreated.User.Id.ToString(), tenantId.ToString(), isDisabled: false);
-                });
+                }).ContinueWith(t => _telemetry.TrackException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
             }
 
             return Created("", UserDto.FromModel(userAndCreated.User));
@@ -299,7 +299,7 @@ namespace PermissionService.Controllers
                 var _ = Task.Run(async () =>
                 {
                     await _lookerClient.UpdateLookerUserDisabledAsync(userToUpdateInLooker.Id.ToString(), tenantId.ToString(), isDisabled: false);
-                });
+                }).ContinueWith(t => _telemetry.TrackException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
             }
 
             return Created("", userList.Select(u => UserDto.FromModel(u)).ToArray());

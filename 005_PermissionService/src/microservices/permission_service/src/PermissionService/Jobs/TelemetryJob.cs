@@ -56,7 +56,7 @@ namespace PermissionService.Jobs
                     properties.Add("RoleName", element.RoleName);
                     properties.Add("Count", element.Count.ToString());
 
-                    _telemetry.TrackMetric("RoleUserCount", 1, properties);
+                    _telemetry.TrackMetric("RoleUserCount", element.Count, properties);
                 }
             }
             catch (System.Exception e)

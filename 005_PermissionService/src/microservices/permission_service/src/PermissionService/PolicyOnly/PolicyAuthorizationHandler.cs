@@ -28,9 +28,9 @@ namespace PermissionService
         {
             HttpContext httpContext = _httpContextAccessor.HttpContext!;
             Endpoint? endpoint = httpContext.Features.Get<IEndpointFeature>()?.Endpoint;
-            PolicyAuthorizeAttribute? attribute = endpoint?.Metadata.GetMetadata<PolicyAuthorizeAttribute>();
+            IReadOnlyList<PolicyAuthorizeAttribute> attributes = endpoint?.Metadata.GetOrderedMetadata<PolicyAuthorizeAttribute>() ?? Array.Empty<PolicyAuthorizeAttribute>();
 
-            if (attribute is null || attribute.Actions.Length == 0)
+            if (attributes.All(attribute => attribute.Actions.Length == 0))
             {
                 context.Succeed(resourceRequirement);
                 return;
@@ -41,18 +41,21 @@ namespace PermissionService
                 Guid organizationId = new(httpContext.Request.Headers["X-UiPath-Internal-AccountId"]!);
                 Guid tenantId = new(httpContext.Request.Headers["X-UiPath-Internal-TenantId"]!);
                 Guid userId = new((string)httpContext.Items["UserId"]!);
-                string resource = resourceRequirement.ConstructResource(organizationId, tenantId, string.IsNullOrEmpty(attribute.ResourcePath) ? "*" : attribute.ResourcePath);
-
-                foreach (string action in attribute.Actions)
+                foreach (PolicyAuthorizeAttribute attribute in attributes)
                 {
-                    foreach (IPermissionChecker _checker in _authCheckers)
+                    string resource = resourceRequirement.ConstructResource(organizationId, tenantId, string.IsNullOrEmpty(attribute.ResourcePath) ? "*" : attribute.ResourcePath);
+
+                    foreach (string action in attribute.Actions)
                     {
-                        bool isGranted = await _checker.IsGrantedAsync(userId, action, resource);
-                        if (!isGranted)
+                        foreach (IPermissionChecker _checker in _authCheckers)
                         {
-                            _telemetry.TrackTrace($"User '{userId}' is not authorized for '{action}' on '{resource}' as determined by '{_checker}'", SeverityLevel.Warning);
-                            context.Fail();
-                            return;
+                            bool isGranted = await _checker.IsGrantedAsync(userId, action, resource);
+                            if (!isGranted)
+                            {
+                                _telemetry.TrackTrace($"User '{userId}' is not authorized for '{action}' on '{resource}' as determined by '{_checker}'", SeverityLevel.Warning);
+                                context.Fail();
+                                return;
+                            }
                         }
                     }
                 }

@@ -30,7 +30,7 @@ namespace PermissionService.RolePolicy
         }
 
         public static Resource FromString(string resource) {
-            if ((resource.Contains('*') && !resource.EndsWith('*')) || resource.EndsWith("**"))
+            if (resource.Contains('*') && resource.IndexOf('*') != resource.Length - 1)
             {
                 throw new FormatException("Resources cannot contain '*' except at the end");
             }

@@ -59,9 +59,9 @@ namespace PermissionService.Jobs
                 catch (LookerRequestException exc)
                 { ProcessException(exc, "Looker"); }
                 catch (DbUpdateConcurrencyException exc)
-                { ProcessException(exc, "Concurrency"); }
+                { _dbContext.Entry(item).State = EntityState.Detached; ProcessException(exc, "Concurrency"); }
                 catch (Exception exc)
-                { ProcessException(exc, "Unexpected"); }
+                { _dbContext.Entry(item).State = EntityState.Detached; ProcessException(exc, "Unexpected"); }
             }
         }
     }
