@@ -77,6 +77,11 @@ namespace InsightsPortal.Controllers
             #region Step 2: Create Users
             var requestBody = await new StreamReader(Request.Body).ReadToEndAsync();
             var body = JsonConvert.DeserializeObject<BulkCreateUserWithEmailRequest>(requestBody);
+            if (body?.Users == null)
+            {
+                Response.StatusCode = StatusCodes.Status400BadRequest;
+                return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.UnableToCreateUsers));
+            }
             ActionResult<UserDto[]> createUsersResult;
             try
             {

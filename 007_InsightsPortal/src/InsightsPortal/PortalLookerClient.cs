@@ -45,7 +45,7 @@ namespace InsightsPortal
                       "Looker request returned null HttpResponseMessage", telemetryClient, throwOnFailure, throwOnFailureReason);
             }
 
-            if (typeof(T) == typeof(byte[]))
+            if (typeof(T) == typeof(byte[]) && response.IsSuccessStatusCode)
             {
                 var byteArrayContent = await response.Content.ReadAsByteArrayAsync();
                 var byteArrayResult = (T)(object)byteArrayContent;
@@ -60,7 +60,7 @@ namespace InsightsPortal
 
             if (response.StatusCode == HttpStatusCode.NoContent)
             {
-                return BuildSuccessResponse<T>((T)(object)null);
+                return BuildSuccessResponse<T>(default);
             }
 
             if (contentTransformer != null)
@@ -375,10 +375,10 @@ namespace InsightsPortal
         {
             try
             {
-                var response = await _lookerClient.GetResponseAsync(apiEndpoint, method, payload, accessToken, cancellationToken);
+                using var response = await _lookerClient.GetResponseAsync(apiEndpoint, method, payload, accessToken, cancellationToken);
                 return await InsightsResponseHandler.GetHttpResponseAsync<T>(response, _telemetryClient, throwOnFailure, throwOnFailureReason, contentTransformer);
             }
-            catch (Exception e)
+            catch (Exception e) when (!(throwOnFailure && e is LookerRequestException) && !cancellationToken.IsCancellationRequested)
             {
                 return InsightsResponseHandler.GetExceptionResponse<T>(e, _telemetryClient, throwOnFailure, throwOnFailureReason);
             }

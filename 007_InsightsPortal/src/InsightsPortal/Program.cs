@@ -67,11 +67,11 @@ namespace InsightsPortal
                 }
                 else
                 {
-                    context.Database.Migrate();
                     if (!string.IsNullOrEmpty(config["sqlServer:commandTimeoutSeconds"]))
                     {
                         context.Database.SetCommandTimeout(Int32.Parse(config["sqlServer:commandTimeoutSeconds"]));
                     }
+                    context.Database.Migrate();
                 }
             }
             configuration.Run();

@@ -39,7 +39,7 @@ namespace InsightsPortal.Permission
             var adminRole = roles.Where(r => r.Name == "Admin").FirstOrDefault();
             if (adminRole == null)
             {
-                _telemetry.TrackTrace($"No Admin role found for ${organizationId}/${tenantId}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Warning);
+                _telemetry.TrackTrace($"No Admin role found for {organizationId}/{tenantId}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Warning);
                 return;
             }
 

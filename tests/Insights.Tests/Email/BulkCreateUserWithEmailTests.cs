@@ -89,9 +89,9 @@ public class BulkCreateUserWithEmailTests : IAsyncLifetime
         return client;
     }
 
-    private Task<HttpResponseMessage> InviteUmaAsync(HttpClient client, string templateType = "UserInvite") =>
+    private Task<HttpResponseMessage> InviteUmaAsync(HttpClient client, string templateType = "UserInvite", string name = "Uma User") =>
         client.PostAsync("api/BulkCreateUserWithEmail", new StringContent($$"""
-            { "users": [ { "id": "{{_uma}}", "name": "Uma User", "email": "uma@insights.local", "roles": [] } ],
+            { "users": [ { "id": "{{_uma}}", "name": "{{name}}", "email": "uma@insights.local", "roles": [] } ],
               "sendEmail": { "templateType": "{{templateType}}", "subject": "Join Insights", "fromName": "Insights", "locale": "fr",
                 "recipients": [ { "userId": "{{_uma}}", "dynamicTemplateData": {} } ] } }
             """, Encoding.UTF8, "application/json"));
@@ -106,12 +106,13 @@ public class BulkCreateUserWithEmailTests : IAsyncLifetime
         await using var portal = Portal(onPrem: true);
         var client = await SignInAsync(portal);
 
-        var response = await InviteUmaAsync(client);
+        var response = await InviteUmaAsync(client, name: "Uma & Ulf");
 
         Assert.Equal(HttpStatusCode.Created, response.StatusCode);
         Assert.Contains("uma@insights.local", await client.GetStringAsync("api/User"));
         var mail = Assert.Single(Mails());
-        Assert.Contains("To: Uma User <uma@insights.local>", mail);
+        Assert.Contains("To: Uma & Ulf <uma@insights.local>", mail);
+        Assert.Contains("Hello Uma &amp; Ulf,", mail);
         Assert.Contains("Ada Admin (admin@insights.local) has invited you to Insights in the tenant DefaultTenant.", mail);
         Assert.Contains("href=\"http://127.0.0.1:5000/insights/home\"", mail);
     }
@@ -143,6 +144,29 @@ public class BulkCreateUserWithEmailTests : IAsyncLifetime
         Assert.Contains("Unsupported EmailTemplateType: 'Welcome'", await response.Content.ReadAsStringAsync());
         Assert.Contains("uma@insights.local", await client.GetStringAsync("api/User"));
         Assert.Empty(Mails());
+    }
+
+    [Fact]
+    public async Task With_a_TLS_version_set_no_invitation_goes_to_an_SMTP_server_without_encryption()
+    {
+        await using var portal = Portal(onPrem: true, ("SmtpConfig:tls_version", "Tls12"));
+        var client = await SignInAsync(portal);
+
+        var response = await InviteUmaAsync(client);
+
+        Assert.Contains($"\"errorCode\":{(int)InsightsPortal.ClientErrorCode.UnableToSendEmail}", await response.Content.ReadAsStringAsync());
+        Assert.Empty(Mails());
+    }
+
+    [Fact]
+    public async Task In_the_cloud_a_template_type_without_template_data_is_an_error_answer()
+    {
+        await using var portal = Portal(onPrem: false, ("SendGrid:ApiKey", "insights-sendgrid-key"));
+        var client = await SignInAsync(portal);
+
+        var response = await InviteUmaAsync(client, templateType: "1");
+
+        Assert.Contains($"\"errorCode\":{(int)InsightsPortal.ClientErrorCode.UnableToSendEmail}", await response.Content.ReadAsStringAsync());
     }
 
     [Theory]

@@ -60,10 +60,12 @@ public class LookerClientTests : IClassFixture<LookerStandIn>
         var sameTitle = await portal.PostAsync<Dashboard>(ApiEndpoints.Dashboards, dashboard);
         var sameFolder = await portal.PostAsync<Folder>(ApiEndpoints.Folders, new Folder { Name = "Refusals", ParentId = "1" });
         var missing = await portal.GetAsync<Dashboard>(ApiEndpoints.DashboardWithId("404"));
+        var missingBytes = await portal.GetAsync<byte[]>(ApiEndpoints.DashboardWithId("404"));
 
         Assert.Equal(ErrorCodes.ValidationFailed, sameTitle.Error.ErrorCode);
         Assert.Equal(LookerErrorCodes.UnableToCreateNotUniqueValue, sameFolder.Error.ErrorCode);
         Assert.Equal(ErrorCodes.DashboardNotExist, missing.Error.ErrorCode);
+        Assert.Equal(ErrorCodes.DashboardNotExist, missingBytes.Error?.ErrorCode);
         await Assert.ThrowsAsync<LookerRequestException>(() =>
             portal.GetAsync<Dashboard>(ApiEndpoints.DashboardWithId("404"), throwOnFailure: true, throwOnFailureReason: "No dashboard"));
     }
@@ -87,5 +89,9 @@ public class LookerClientTests : IClassFixture<LookerStandIn>
 
         Assert.Equal((true, false), (disabled.Result.IsDisabled, enabled.Result.IsDisabled));
         await looker.LookerClient().UpdateLookerUserDisabledAsync(Guid.NewGuid().ToString(), tenantId, isDisabled: true); // no such Looker user: nothing to do
+
+        // a user attribute that Looker refuses to set fails the caller (the JSON custom fields jobs)
+        await Assert.ThrowsAsync<LookerRequestException>(() => new InsightsPortal.JsonCustomFields.LookerAttributesHandler(portal, looker.Telemetry)
+            .SetVisibilityInBulk(tenantId, new long[] { 404 }));
     }
 }

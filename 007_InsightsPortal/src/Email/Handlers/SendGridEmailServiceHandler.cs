@@ -35,23 +35,23 @@ namespace InsightsPortal.Email.Handlers
             var localizedTemplateConfigKey = $"{emailType}-{sendEmailRequest.Locale}";
 
             var taskList = new List<Task>();
-            foreach (var receiver in sendEmailRequest.Recipients)
-            {
-                var sendGridEmail = new SendGridEmail
-                {
-                    FromAddress = EmailTemplateConstants.InsightsEmailAddress,
-                    FromName = sendEmailRequest.FromName,
-                    Subject = sendEmailRequest.Subject,
-                    ToAddress = receiver.ToAddress,
-                    TemplateId = _configuration[$"SendGrid:TemplateIds:{localizedTemplateConfigKey}"] ?? defaultLocalizedTemplateId,
-                    DynamicTemplateData = DynamicTemplateDataConvert(emailType, receiver.DynamicTemplateData),
-                };
-
-                taskList.Add(_emailService.SendEmailAsync(sendGridEmail));
-            }
-
             try
             {
+                foreach (var receiver in sendEmailRequest.Recipients)
+                {
+                    var sendGridEmail = new SendGridEmail
+                    {
+                        FromAddress = EmailTemplateConstants.InsightsEmailAddress,
+                        FromName = sendEmailRequest.FromName,
+                        Subject = sendEmailRequest.Subject,
+                        ToAddress = receiver.ToAddress,
+                        TemplateId = _configuration[$"SendGrid:TemplateIds:{localizedTemplateConfigKey}"] ?? defaultLocalizedTemplateId,
+                        DynamicTemplateData = DynamicTemplateDataConvert(emailType, receiver.DynamicTemplateData),
+                    };
+
+                    taskList.Add(_emailService.SendEmailAsync(sendGridEmail));
+                }
+
                 await Task.WhenAll(taskList);
 
                 var successResult = Content(InsightsResponseHandler.BuildClientSuccessResponse(true));

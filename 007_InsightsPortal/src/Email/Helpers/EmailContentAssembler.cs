@@ -33,7 +33,7 @@ namespace InsightsPortal.Email.Helpers
                     throw new ArgumentNullException(message);
                 }
 
-                return value.ToString();
+                return System.Net.WebUtility.HtmlEncode(value.ToString());
             });
 
             return content;

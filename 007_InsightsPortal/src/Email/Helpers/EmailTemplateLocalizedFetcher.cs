@@ -57,7 +57,7 @@ namespace InsightsPortal.Email.Helpers
 
         private string GetTemplateFilePath(EmailTemplateConstants.EmailTemplateType emailTemplateType, string locale)
         {
-            var templateFileName = $"{EmailTemplateConstants.EmailTemplatesFilePrefix}-{locale}.html";
+            var templateFileName = Path.GetFileName($"{EmailTemplateConstants.EmailTemplatesFilePrefix}-{locale}.html");
             return Path.Combine(_hostContentRoot, EmailTemplateConstants.EmailTemplatesDirectoryPath, emailTemplateType.ToString(), templateFileName);
         }
     }

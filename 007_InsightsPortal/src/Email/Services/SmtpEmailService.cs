@@ -33,7 +33,15 @@ namespace InsightsPortal.Email.Services
 
                 using (var smtpClient = _clientSupplier())
                 {
+                    if (!string.IsNullOrEmpty(_smtpServerConfig.TlsVersion))
+                    {
+                        smtpClient.SslProtocols = Enum.Parse<SslProtocols>(_smtpServerConfig.TlsVersion, true);
+                    }
                     await smtpClient.ConnectAsync(_smtpServerConfig.Host, _smtpServerConfig.Port, SslSocketOptions.Auto);
+                    if ((_smtpServerConfig.EnableSsl || !string.IsNullOrEmpty(_smtpServerConfig.TlsVersion)) && !smtpClient.IsSecure)
+                    {
+                        throw new InvalidOperationException($"SMTP server {_smtpServerConfig.Host} offers no encryption");
+                    }
                     await smtpClient.AuthenticateAsync(_smtpServerConfig.UserName, _smtpServerConfig.Password);
 
                     foreach ( var message in messages )

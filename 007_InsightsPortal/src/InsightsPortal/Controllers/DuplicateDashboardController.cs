@@ -84,7 +84,7 @@ namespace InsightsPortal.Controllers
 
                 // If dashboard already exists, return with appropriate error.
                 var searchResponse = await _portalLookerClient.GetAsync<Dashboard[]>(
-                    ApiEndpoints.SearchDashboardByNameAndParent(payload.Title, lookerUserInfo.PersonalFolderId), throwOnFailure: true);
+                    ApiEndpoints.SearchDashboardByNameAndParent(payload.Title, destFolderId), throwOnFailure: true);
 
                 bool dashboardAlreadyExists = searchResponse.Result
                         .Any(d => string.Equals(d.Title, payload.Title));

@@ -46,7 +46,7 @@ namespace InsightsPortal.Controllers
             }
 
             ContentResult responseContent = null;
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 switch (mtType)
                 {
@@ -111,7 +111,7 @@ namespace InsightsPortal.Controllers
                 return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 string cacheKey = GetMetadataSetFlagCacheKey(tenantId, mtType);
                 bool willBeSetCache = _cache.TryGetValue(cacheKey, out bool willBeSet);
@@ -151,7 +151,7 @@ namespace InsightsPortal.Controllers
                 return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 List<CustomFieldEntry> customFields = await _metadataHandler.GetCustomFieldsAsync(tenantId, mtType);
 
@@ -177,7 +177,7 @@ namespace InsightsPortal.Controllers
                 return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 bool areCustomFieldsUpdated = await _metadataHandler.InsertCustomFieldAsync(tenantId, mtType, payload);
 
@@ -213,7 +213,7 @@ namespace InsightsPortal.Controllers
                 return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 bool areCustomFieldsUpdated = await _metadataHandler.UpdateCustomFieldAsync(tenantId, mtType, payload);
 
@@ -249,7 +249,7 @@ namespace InsightsPortal.Controllers
                 return Content(InsightsResponseHandler.BuildClientErrorResponse(ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            if (Enum.TryParse(metadataType, out MetadataType mtType))
+            if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 bool areCustomFieldsUpdated = await _metadataHandler.DeleteCustomFieldAsync(tenantId, mtType, customFieldId);
 

@@ -102,6 +102,7 @@ FROM
     [read].JsonSettings js JOIN [read].JsonLookerMetadata jlm ON js.MetadataId = jlm.Id
 	LEFT JOIN notReady ON LOWER(js.TenantKey) = LOWER(notReady.TenantKey) AND js.ObjectName = notReady.ObjectName AND js.FieldName = notReady.FieldName
 WHERE
+	js.Enabled = 1 AND
 	js.[State] IS NULL AND
 	notReady.TenantKey IS NULL AND
 	notReady.ObjectName IS NULL

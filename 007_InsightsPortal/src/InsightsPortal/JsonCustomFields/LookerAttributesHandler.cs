@@ -97,6 +97,7 @@ namespace InsightsPortal.JsonCustomFields
                 {
                     var errorMessage = $"JSON: API call failed to set user attribute {attributeId} for group {groupId} and tenant {tenantId} with value {value}: {response.Error}";
                     _telemetryClient.TrackTrace(errorMessage, Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Error);
+                    throw new LookerRequestException(errorMessage);
                 }
 
                 _telemetryClient.TrackTrace($"JSON: Successfully set user attribute {attributeId} for group {groupId} and tenant {tenantId} with value {value}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Information);
@@ -104,6 +105,7 @@ namespace InsightsPortal.JsonCustomFields
             catch (Exception ex)
             {
                 _telemetryClient.TrackTrace($"JSON: Failed seting user attribute {attributeId} for group {groupId} and tenant {tenantId} with value {value}: {ex}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Error);
+                throw;
             }
         }
 

@@ -70,16 +70,20 @@ namespace InsightsPortal.RestClient
             var response = await SendOnceAsync(method, route, payload);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
+                response.Dispose();
                 await LoginAsync();
                 response = await SendOnceAsync(method, route, payload);
             }
 
-            var content = await response.Content.ReadAsStringAsync();
-            if (!response.IsSuccessStatusCode)
+            using (response)
             {
-                throw new ExternalHttpException($"Looker {method} {route} failed: {content}", (int)response.StatusCode);
+                var content = await response.Content.ReadAsStringAsync();
+                if (!response.IsSuccessStatusCode)
+                {
+                    throw new ExternalHttpException($"Looker {method} {route} failed: {content}", (int)response.StatusCode);
+                }
+                return JsonConvert.DeserializeObject<T>(content);
             }
-            return JsonConvert.DeserializeObject<T>(content);
         }
 
         private Task<HttpResponseMessage> SendOnceAsync(HttpMethod method, string route, object payload)
@@ -94,7 +98,7 @@ namespace InsightsPortal.RestClient
 
         private async Task LoginAsync()
         {
-            var response = await _httpClient.PostAsync("login", new FormUrlEncodedContent(new Dictionary<string, string>
+            using var response = await _httpClient.PostAsync("login", new FormUrlEncodedContent(new Dictionary<string, string>
             {
                 { "email", _configuration["Looker:admin_email"] },
                 { "password", _configuration["Looker:admin_password"] },

@@ -62,7 +62,7 @@ namespace InsightsPortal.JsonCustomFields
                         throw new System.Exception("JsonCustomField.FieldNumber is not set");
 
                     // by convention the fixed number of columns will be used to store in sql server
-                    switch (this.FieldType)
+                    switch (this.FieldType?.ToLowerInvariant())
                     {
                         case STRING_TYPE:
                             return "JsonString" + this.FieldNumber;

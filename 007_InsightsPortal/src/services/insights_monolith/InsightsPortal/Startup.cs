@@ -134,7 +134,7 @@ namespace InsightsPortal
 
             bool enableJsonCustomFieldsInBackground = false;
 
-            if (bool.Parse(Configuration["Snowflake:enabled"]))
+            if (ConfigParser.ToBooleanWithDefault(Configuration["Snowflake:enabled"], false))
             {
                 services.AddSingleton<IDataAccessor, SnowflakeAccessor>();
                 services.AddSingleton<IQueryCommandFactory, SnowflakeQueryCommandFactory>(p => new SnowflakeQueryCommandFactory());
