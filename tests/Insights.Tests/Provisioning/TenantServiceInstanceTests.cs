@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using Insights.Data.Snowflake.DataAccess;
+using Insights.Data.Snowflake.Scripts;
 using InsightsProvisioning.Dto;
 using InsightsProvisioning.Jobs;
 using InsightsProvisioning.Models;
@@ -168,6 +169,14 @@ namespace Insights.Tests.Provisioning
 
             Assert.Equal((ServiceInstanceStatus.ENABLED, ProvisioningStatus.FINISHED), Outcome(await _host.WaitForRunAsync(ProvisioningHost.EnabledTenant)));
             Assert.Equal((ServiceInstanceStatus.DELETED, ProvisioningStatus.FINISHED), Outcome(await _host.WaitForRunAsync(disabled)));
+        }
+
+        [Fact]
+        public void TheCreateSchemaStatementRunsTwice()
+        {
+            var commands = _host.Get<SnowflakeCommandManager>();
+            commands.RunCommand(string.Format(SnowflakeQueries.CreateSchema, "STAGING_TEST"));
+            commands.RunCommand(string.Format(SnowflakeQueries.CreateSchema, "STAGING_TEST"));
         }
 
         private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);

@@ -30,7 +30,7 @@ namespace Insights.Data.Snowflake.Scripts
                AND    table_name   = '{2}'
                );";
 
-        public static string CreateSchema = @"CREATE IF NOT EXISTS SCHEMA ""{0}"";";
+        public static string CreateSchema = @"CREATE SCHEMA IF NOT EXISTS ""{0}"";";
 
         public static string CreateTableFromAnother = @"CREATE OR REPLACE TABLE ""{0}"" AS SELECT * FROM ""{1}"";";
     }
