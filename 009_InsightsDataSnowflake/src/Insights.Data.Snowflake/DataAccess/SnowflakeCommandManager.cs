@@ -66,9 +66,9 @@ namespace Insights.Data.Snowflake.DataAccess
             try
             {
                 log.LogInformation("Running command " + commandText);
-                IDbCommand cmd = conn.CreateCommand();
+                using IDbCommand cmd = conn.CreateCommand();
                 cmd.CommandText = commandText;
-                IDataReader reader = cmd.ExecuteReader();
+                using IDataReader reader = cmd.ExecuteReader();
 
                 while (reader.Read())
                 {
