@@ -3,12 +3,14 @@ using System.Net.Http.Json;
 using Insights.Data.Snowflake.DataAccess;
 using Insights.Data.Snowflake.Scripts;
 using InsightsProvisioning.Dto;
+using InsightsProvisioning.Features;
 using InsightsProvisioning.Jobs;
 using InsightsProvisioning.Models;
 using InsightsProvisioning.OMS;
 using InsightsProvisioning.Workers;
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
+using Microsoft.Azure.Management.DataFactory;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Util.Telemetry;
@@ -177,6 +179,15 @@ namespace Insights.Tests.Provisioning
             var commands = _host.Get<SnowflakeCommandManager>();
             commands.RunCommand(string.Format(SnowflakeQueries.CreateSchema, "STAGING_TEST"));
             commands.RunCommand(string.Format(SnowflakeQueries.CreateSchema, "STAGING_TEST"));
+        }
+
+        [Fact]
+        public async Task ADataFactoryRunThatCannotStartFailsTheEnable()
+        {
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["DataFactory:resourceGroup"] = "insights", ["DataFactory:dataFactoryName"] = "insights" }).Build();
+            var feature = new DataFactoryFeature(configuration, _host.Get<IDataFactoryManagementClient>(), NullLogger<DataFactoryFeature>.Instance);
+
+            await Assert.ThrowsAsync<Microsoft.Rest.ValidationException>(() => feature.EnableForTenantAsync(new TenantInstance { TenantId = Guid.NewGuid() }));
         }
 
         private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);

@@ -52,6 +52,7 @@ namespace InsightsProvisioning.Features
             {
 
                 log.LogError(ex, $"Failed to trigger DataFactory Pipeline");
+                throw;
             }
         }
 
