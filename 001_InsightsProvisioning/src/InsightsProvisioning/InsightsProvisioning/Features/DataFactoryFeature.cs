@@ -36,7 +36,7 @@ namespace InsightsProvisioning.Features
             parameters.Add("tenantId", tenant.TenantId);
             parameters.Add("warmstartDays", DefaultWarmStartDays);
 
-            log.LogInformation($"Starting DataFactory pipeline with parameters " + parameters.ToString());
+            log.LogInformation($"Starting DataFactory pipeline with parameters " + string.Join(", ", parameters));
             try
             {
                 var dfPipelineRun = await this.client.Pipelines.CreateRunWithHttpMessagesAsync(
