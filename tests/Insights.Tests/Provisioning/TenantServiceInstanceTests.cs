@@ -16,6 +16,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Util.Telemetry;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Insights.Tests.Provisioning
@@ -188,6 +189,13 @@ namespace Insights.Tests.Provisioning
             var feature = new DataFactoryFeature(configuration, _host.Get<IDataFactoryManagementClient>(), NullLogger<DataFactoryFeature>.Instance);
 
             await Assert.ThrowsAsync<Microsoft.Rest.ValidationException>(() => feature.EnableForTenantAsync(new TenantInstance { TenantId = Guid.NewGuid() }));
+        }
+
+        [Fact]
+        public void TheDtosWriteTheStatusByName()
+        {
+            Assert.Contains("\"Status\":\"ENABLED\"", JsonConvert.SerializeObject(new TenantServiceInstanceDto { Status = ServiceInstanceStatus.ENABLED }));
+            Assert.Contains("\"Status\":\"DISABLED\"", JsonConvert.SerializeObject(new TenantServiceInstanceUpdateDto { Status = ServiceInstanceStatus.DISABLED }));
         }
 
         private static (ServiceInstanceStatus, ProvisioningStatus) Outcome(TenantInstance instance) => (instance.Status, instance.State);
