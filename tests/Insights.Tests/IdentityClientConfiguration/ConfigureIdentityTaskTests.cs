@@ -52,6 +52,17 @@ namespace Insights.Tests.IdentityClientConfiguration
         }
 
         [Fact]
+        public async Task LoginRedirectKeepsThePathOfTheInsightsAddress()
+        {
+            var config = Config("token", "Insights S2S");
+            config.InsightsBaseUrl = "http://localhost:5000/portal/";
+            await new IdentityService(config).RegisterOpenIdClientAsync();
+
+            var http = new HttpClient { DefaultRequestHeaders = { Authorization = new("Bearer", "token") } };
+            Assert.Contains("\"http://localhost:5000/portal/insights/loginsuccess\"", await http.GetStringAsync(_identity.Urls.First() + "/api/Client/insights"));
+        }
+
+        [Fact]
         public async Task RefusedTokenEndsInUnauthorizedAccess() =>
             await Assert.ThrowsAsync<UnauthorizedAccessException>(() => new ConfigureIdentityTask().RunAsync(Config("wrong", "Insights S2S")));
     }

@@ -55,7 +55,7 @@ namespace UiPath.Insights.Setup.ServiceAccess.Service
         {
 
             var PostLogoutRedirectUris = new List<string> { _identityConfig.IdentityUrl, _identityConfig.InsightsBaseUrl };
-            System.Uri.TryCreate(new System.Uri(_identityConfig.InsightsBaseUrl), System.IO.Path.Combine("insights", "loginsuccess"), out var LoginRedirectUri);
+            System.Uri.TryCreate(new System.Uri(_identityConfig.InsightsBaseUrl + "/"), System.IO.Path.Combine("insights", "loginsuccess"), out var LoginRedirectUri);
 
             var createClientCommand = new CreateClientCommand
             {
