@@ -227,7 +227,7 @@ namespace InsightsProvisioning.Controllers
             log.LogInformation($"UpdateTenantServiceInstanceAsync - organizationId {existingInstance.OrganizationId}");
             Activity.Current.AddTag(TelemetryConstants.OrganizationId, existingInstance.OrganizationId.ToString());
 
-            if(existingInstance.Status == tenantServiceInstanceUpdateDto.Status)
+            if(string.Equals(existingInstance.Status.ToString(), tenantServiceInstanceUpdateDto.Status.ToString(), StringComparison.OrdinalIgnoreCase))
             {
                 log.LogWarning($"UpdateTenantServiceInstanceAsync - Tenant {tenantId} Status is already {existingInstance.Status} and cannot be updated");
                 return (ActionResult<TenantServiceInstanceDto>)Ok();
