@@ -288,7 +288,8 @@ namespace InsightsProvisioning.Workers
         /// <returns>Task</returns>
         public Task StartAsync(CancellationToken cancellationToken)
         {
-            RunInTask(async () => await RerunPendingTasks(DateTime.UtcNow));
+            RunInTask(async () => await RerunPendingTasks(DateTime.UtcNow))
+                .ContinueWith(t => _telemetry.LogError(t.Exception, "StartAsync - Failed to rerun pending tasks"), TaskContinuationOptions.OnlyOnFaulted);
             return Task.CompletedTask;
         }
 
