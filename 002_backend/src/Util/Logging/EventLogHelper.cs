@@ -14,8 +14,9 @@ namespace Util.Logging
         public static bool EventLogSourceExists(string eventLogSourceName)
         {
             const string keyName = @"SYSTEM\CurrentControlSet\Services\EventLog\Application\";
-            return RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64)
-                .OpenSubKey(keyName + eventLogSourceName, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey) != null;
+            using var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+            using var subKey = baseKey.OpenSubKey(keyName + eventLogSourceName, RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.ReadKey);
+            return subKey != null;
         }
 
         public static void ConfigureSerilogLogger(LoggerConfiguration serilogLogger, string eventLogSourceName, string minLogLevel)
