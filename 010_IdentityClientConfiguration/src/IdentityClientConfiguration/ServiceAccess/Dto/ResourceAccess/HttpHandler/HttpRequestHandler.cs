@@ -82,7 +82,13 @@ namespace UiPath.Insights.Setup.ServiceAccess
 
                 {
                     HttpErrorMessage error = null;
-                    error = JsonConvert.DeserializeObject<HttpErrorMessage>(response.Content);
+                    try
+                    {
+                        error = JsonConvert.DeserializeObject<HttpErrorMessage>(response.Content);
+                    }
+                    catch (JsonException)
+                    {
+                    }
 
                     if (error != null)
                     {
