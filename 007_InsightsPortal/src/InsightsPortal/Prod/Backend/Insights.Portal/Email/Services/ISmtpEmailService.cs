@@ -2,11 +2,10 @@ using System.Threading.Tasks;
 using InsightsPortal.Email.Models;
 using System.Collections.Generic;
 
-#nullable enable
 namespace InsightsPortal.Email.Services
 {
     public interface ISmtpEmailService
     {
-        Task SendEmailsAsync(List<SmtpEmail> smtpEmail);
+        Task SendEmailsAsync(List<SmtpEmail> smtpEmails);
     }
 }
