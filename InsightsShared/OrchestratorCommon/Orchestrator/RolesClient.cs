@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace OrchestratorCommon.Orchestrator
 {
     /// <summary>
-    /// The generated IRolesClient (004_Robot/src/LanriTra/orchestrator-common-net/Orchestrator/IRolesClient.cs) over
+    /// The generated IRolesClient (IRolesClient.cs, beside it) over
     /// HTTP. Only GetAsync is called (by the user migration tool); the other calls are not supported.
     /// </summary>
     public class RolesClient : IRolesClient
