@@ -57,14 +57,14 @@ namespace InsightsProvisioning.Controllers
             if (tenantServiceInstanceCreateDto == null)
             {
                 log.LogWarning("AddTenantServiceInstanceAsync - Bad request");
-                return(ActionResult<TenantServiceInstanceDto>) BadRequest();
+                return BadRequest();
             }
 
             if (!IsValidServiceType(tenantServiceInstanceCreateDto.ServiceType) ||
                 !IsValidOrganization(tenantServiceInstanceCreateDto.OrganizationId) ||
                 !IsValidTenant(tenantServiceInstanceCreateDto.TenantId))
             {
-                return(ActionResult<TenantServiceInstanceDto>) BadRequest();
+                return BadRequest();
             }
 
             log.LogInformation($"AddTenantServiceInstanceAsync - Request recieved with parameters (TenantId:{tenantServiceInstanceCreateDto.TenantId}, OrganizationId:{tenantServiceInstanceCreateDto.OrganizationId}, ServiceType:{tenantServiceInstanceCreateDto.ServiceType})");
@@ -82,13 +82,13 @@ namespace InsightsProvisioning.Controllers
                 if (existingInstance.Status != ServiceInstanceStatus.DELETED)
                 {
                     log.LogInformation($"AddTenantServiceInstanceAsync - Tenant {tenantServiceInstanceCreateDto.TenantId} already exists, no update needed");
-                    return(ActionResult<TenantServiceInstanceDto>) Created(string.Empty, existingInstance.ToTenantServiceInstanceDto());
+                    return Created(string.Empty, existingInstance.ToTenantServiceInstanceDto());
                 }
 
                 if (existingInstance.State == ProvisioningStatus.FAILED_RECOVERABLE)
                 {
                     log.LogWarning($"AddTenantServiceInstanceAsync - Tenant {tenantServiceInstanceCreateDto.TenantId} is in a failed state and cannot be enabled");
-                    return(ActionResult<TenantServiceInstanceDto>) Conflict("Tenant instance is in a failed state and cannot be enabled");
+                    return Conflict("Tenant instance is in a failed state and cannot be enabled");
                 }
 
                 log.LogInformation($"AddTenantServiceInstanceAsync - Tenant {tenantServiceInstanceCreateDto.TenantId} will be re-enabled");
@@ -125,17 +125,17 @@ namespace InsightsProvisioning.Controllers
 
                 var responseDto = entry.ToTenantServiceInstanceDto();
                 log.LogInformation($"AddTenantServiceInstanceAsync - Responding with 200 OK and {responseDto}");
-                return(ActionResult<TenantServiceInstanceDto>) Created(string.Empty, responseDto);
+                return Created(string.Empty, responseDto);
             }
             catch (DbUpdateConcurrencyException x)
             {
                 log.LogError(x, $"AddTenantServiceInstanceAsync - Failed to update DB");
-                return(ActionResult<TenantServiceInstanceDto>) StatusCode(StatusCodes.Status503ServiceUnavailable);
+                return StatusCode(StatusCodes.Status503ServiceUnavailable);
             }
             catch (Exception x)
             {
                 log.LogError(x, $"AddTenantServiceInstanceAsync - An unkown exception occured");
-                return(ActionResult<TenantServiceInstanceDto>) StatusCode(StatusCodes.Status500InternalServerError);
+                return StatusCode(StatusCodes.Status500InternalServerError);
             }
         }
 
@@ -158,7 +158,7 @@ namespace InsightsProvisioning.Controllers
             // is a caller mistake. Logged as Warning.
             if(!IsValidServiceType(serviceType) || !IsValidTenant(tenantId))
             {
-                return(ActionResult<TenantServiceInstanceDto>) BadRequest();
+                return BadRequest();
             }
 
             // Track tenant and organization ids on telemetry and logs
@@ -173,11 +173,11 @@ namespace InsightsProvisioning.Controllers
                 Activity.Current.AddTag(TelemetryConstants.OrganizationId, entry.OrganizationId.ToString());
                 var responseDto = entry.ToTenantServiceInstanceDto();
                 log.LogInformation($"GetTenantServiceInstanceAsync - Responding with 200 OK and {responseDto}");
-                return(TenantServiceInstanceDto) responseDto;
+                return responseDto;
             }
 
             log.LogWarning($"GetTenantServiceInstanceAsync - No entry found for tenant {tenantId}");
-            return(ActionResult<TenantServiceInstanceDto>) NotFound();
+            return NotFound();
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace InsightsProvisioning.Controllers
             // is a caller mistake. Logged as Warning.
             if(!IsValidServiceType(serviceType) || !IsValidTenant(tenantId))
             {
-                return(ActionResult<TenantServiceInstanceDto>) BadRequest();
+                return BadRequest();
             }
 
             // Track tenant and organization ids on telemetry
@@ -212,7 +212,7 @@ namespace InsightsProvisioning.Controllers
             if(tenantServiceInstanceUpdateDto.Status == ServiceInstanceStatus.Unknown)
             {
                 log.LogWarning($"UpdateTenantServiceInstanceAsync - Bad request for {tenantId}, cannot set the status to 0");
-                return(ActionResult<TenantServiceInstanceDto>) BadRequest();
+                return BadRequest();
             }
             
             // Query DB based on Tenant Id
@@ -221,7 +221,7 @@ namespace InsightsProvisioning.Controllers
             if (existingInstance == null)
             {
                 log.LogWarning($"UpdateTenantServiceInstanceAsync - No entry found for tenant {tenantId}");
-                return(ActionResult<TenantServiceInstanceDto>) NotFound();
+                return NotFound();
             }
             
             log.LogInformation($"UpdateTenantServiceInstanceAsync - organizationId {existingInstance.OrganizationId}");
@@ -230,13 +230,13 @@ namespace InsightsProvisioning.Controllers
             if(string.Equals(existingInstance.Status.ToString(), tenantServiceInstanceUpdateDto.Status.ToString(), StringComparison.OrdinalIgnoreCase))
             {
                 log.LogWarning($"UpdateTenantServiceInstanceAsync - Tenant {tenantId} Status is already {existingInstance.Status} and cannot be updated");
-                return (ActionResult<TenantServiceInstanceDto>)Ok();
+                return Ok();
             }
 
             if(existingInstance.State == ProvisioningStatus.RUNNING)
             {
                 log.LogWarning($"UpdateTenantServiceInstanceAsync - Tenant {tenantId} is already being provisioned");
-                return (ActionResult<TenantServiceInstanceDto>)Conflict("Tenant is being provisioned and cannot be updated");
+                return Conflict("Tenant is being provisioned and cannot be updated");
             }
 
             existingInstance.Status = tenantServiceInstanceUpdateDto.Status switch
@@ -262,19 +262,19 @@ namespace InsightsProvisioning.Controllers
 
                 var responseDto = existingInstance.ToTenantServiceInstanceDto();
                 log.LogInformation($"UpdateTenantServiceInstanceAsync - Responding with 200 OK and {responseDto}");
-                return(TenantServiceInstanceDto)responseDto;
+                return responseDto;
             }
             catch (DbUpdateConcurrencyException x)
             {
                 log.LogError(x, "UpdateTenantServiceInstanceAsync - Failed to update DB");
                 telemetry.TrackException(x);
-                return(ActionResult<TenantServiceInstanceDto>) StatusCode(StatusCodes.Status503ServiceUnavailable);
+                return StatusCode(StatusCodes.Status503ServiceUnavailable);
             }
             catch (Exception x)
             {
                 log.LogError(x, $"UpdateTenantServiceInstanceAsync - An unkown exception occured");
                 telemetry.TrackException(x);
-                return(ActionResult<TenantServiceInstanceDto>) StatusCode(StatusCodes.Status500InternalServerError);
+                return StatusCode(StatusCodes.Status500InternalServerError);
             }
         }
 
