@@ -65,16 +65,16 @@ namespace InsightsProvisioning.Workers
                     return ProvisioningStatus.FAILED_UNRECOVERABLE;
                 }
             }
-            catch (Exception enrErr)
+            catch (Exception e)
             {
-                _log.LogWarning(enrErr, $"RerunTasks - Unable to retrieve OMS status for tenantId {instanceToRetry.TenantId} on service {instanceToRetry.ServiceType}");
-                var telemetry = (Microsoft.ApplicationInsights.Extensibility.Implementation.OperationTelemetry)operation.Telemetry;
+                _log.LogWarning(e, $"RerunTasks - Unable to retrieve OMS status for tenantId {instanceToRetry.TenantId} on service {instanceToRetry.ServiceType}");
+                var telemetry = operation.Telemetry;
                 telemetry.Metrics["RerunTasksOmsRetrievalFailed"] =
                     telemetry.Metrics["RerunTasksOmsRetrievalFailed"] + 1.0;
 
                 // Mark not and delete if 404 was reported.  
-                if (enrErr is JsonReaderException || enrErr is HttpOmsClient.TenantNotFoundException
-                    || enrErr is InvalidOperationException)
+                if (e is JsonReaderException || e is HttpOmsClient.TenantNotFoundException
+                    || e is InvalidOperationException)
                 {
                     _log.LogInformation($"RerunTasks - Deleting tenant {instanceToRetry.TenantId} because OMS reports it as not found");
                     // leave the retry marker on, but request deletion.
@@ -84,7 +84,7 @@ namespace InsightsProvisioning.Workers
                 }
                 else
                 {
-                    _log.LogError(enrErr, "Unexpected exception retrieving OMS status");
+                    _log.LogError(e, "Unexpected exception retrieving OMS status");
                     return ProvisioningStatus.NONE;
                 }
             }
