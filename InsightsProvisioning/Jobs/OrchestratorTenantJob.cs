@@ -80,8 +80,8 @@ namespace InsightsProvisioning.Jobs
                 var disabledTenantKeys = tenantFeatureValues.Where(tenantFeature => tenantFeature.Value != null && !IsInsightsEnabled(tenantFeature.Value.FeatureSettings)).Select(tenantFeature => Guid.Parse(tenantFeature.Key.Key)).ToHashSet();
 
                 // Disable the orphaned tenants
-                var orphinedTenants = await _context.TenantInstances.Where(t => !enabledTenantKeys.Contains(t.TenantId)).Select(t => t.TenantId).ToListAsync();
-                foreach (var tenant in orphinedTenants)
+                var orphanedTenants = await _context.TenantInstances.Where(t => !enabledTenantKeys.Contains(t.TenantId)).Select(t => t.TenantId).ToListAsync();
+                foreach (var tenant in orphanedTenants)
                 {
                     disabledTenantKeys.Add(tenant);
                 }
