@@ -101,7 +101,7 @@ namespace Insights.Data.Snowflake.Helpers
             string stagingDbName = configuration["Snowflake:database"] + "_" + orgId;
             string role = configuration["Snowflake:role"] ?? "";
 
-            Dictionary<string, string> paramsToReplaceAllTenantDisable = new()
+            Dictionary<string, string> paramsToReplaceForTenantRestore = new()
             {
                 {"PROV_ROLE", role},
                 {"CUSTOMER_DATABASE", stagingDbName},
@@ -111,7 +111,7 @@ namespace Insights.Data.Snowflake.Helpers
                 {"TENANT_METADATA", SnowflakeQueries.GetBackupTableName(tenantKey, tableName) }
             };
 
-            return GetSnowflakeCommands(RestorePerTenantDbResourceName, paramsToReplaceAllTenantDisable);
+            return GetSnowflakeCommands(RestorePerTenantDbResourceName, paramsToReplaceForTenantRestore);
         }
 
         public List<string> GetCommandsForTenantBackup(string tenantKey, string orgId, string tableName)
@@ -122,7 +122,7 @@ namespace Insights.Data.Snowflake.Helpers
             string stagingDbName = configuration["Snowflake:database"] + "_" + orgId;
             string role = configuration["Snowflake:role"] ?? "";
 
-            Dictionary<string, string> paramsToReplaceAllTenantDisable = new()
+            Dictionary<string, string> paramsToReplaceForTenantBackup = new()
             {
                 {"PROV_ROLE", role},
                 {"CUSTOMER_DATABASE", stagingDbName},
@@ -132,7 +132,7 @@ namespace Insights.Data.Snowflake.Helpers
                 {"TENANT_METADATA", SnowflakeQueries.GetBackupTableName(tenantKey, tableName) }
             };
 
-            return GetSnowflakeCommands(BackupPerTenantDbResourceName, paramsToReplaceAllTenantDisable);
+            return GetSnowflakeCommands(BackupPerTenantDbResourceName, paramsToReplaceForTenantBackup);
         }
 
         public List<string> GetSnowflakeCommandsForEnableFeature(string tenantKey, string organizationId)
@@ -141,7 +141,7 @@ namespace Insights.Data.Snowflake.Helpers
             string stagingSchemaName = configuration["Snowflake:schema"];
             string role = configuration["Snowflake:role"] ?? "";
 
-            Dictionary<string, string> paramsToReplaceForTenantCreation = new()
+            Dictionary<string, string> paramsToReplaceForEnableFeature = new()
             {
                 {"PROV_ROLE", role},
                 {"ORGANIZATION_ID", organizationId},
@@ -150,7 +150,7 @@ namespace Insights.Data.Snowflake.Helpers
                 {"SCHEMA_NAME", stagingSchemaName},
             };
 
-            return GetSnowflakeCommands(EnableInsightsFeatureResourceName, paramsToReplaceForTenantCreation);
+            return GetSnowflakeCommands(EnableInsightsFeatureResourceName, paramsToReplaceForEnableFeature);
         }
         public List<string> GetSnowflakeCommandsForDisableFeature(string tenantKey, string organizationId)
         {
@@ -158,7 +158,7 @@ namespace Insights.Data.Snowflake.Helpers
             string stagingSchemaName = configuration["Snowflake:schema"];
             string role = configuration["Snowflake:role"] ?? "";
 
-            Dictionary<string, string> paramsToReplaceForTenantCreation = new()
+            Dictionary<string, string> paramsToReplaceForDisableFeature = new()
             {
                 {"PROV_ROLE", role},
                 {"ORGANIZATION_ID", organizationId},
@@ -167,7 +167,7 @@ namespace Insights.Data.Snowflake.Helpers
                 {"SCHEMA_NAME", stagingSchemaName},
             };
 
-            return GetSnowflakeCommands(DisableInsightsFeatureResourceName, paramsToReplaceForTenantCreation);
+            return GetSnowflakeCommands(DisableInsightsFeatureResourceName, paramsToReplaceForDisableFeature);
         }
         public List<string> GetSnowflakeCommandsForDeleteFeature(string tenantKey, string organizationId)
         {
@@ -175,7 +175,7 @@ namespace Insights.Data.Snowflake.Helpers
             string stagingSchemaName = configuration["Snowflake:schema"];
             string role = configuration["Snowflake:role"] ?? "";
 
-            Dictionary<string, string> paramsToReplaceForTenantCreation = new()
+            Dictionary<string, string> paramsToReplaceForDeleteFeature = new()
             {
                 {"PROV_ROLE", role},
                 {"ORGANIZATION_ID", organizationId},
@@ -184,7 +184,7 @@ namespace Insights.Data.Snowflake.Helpers
                 {"SCHEMA_NAME", stagingSchemaName},
             };
 
-            return GetSnowflakeCommands(DeleteInsightsFeatureResourceName, paramsToReplaceForTenantCreation);
+            return GetSnowflakeCommands(DeleteInsightsFeatureResourceName, paramsToReplaceForDeleteFeature);
         }
         private List<string> GetSnowflakeCommands(string resourceName, Dictionary<string, string> paramsToReplace)
         {
