@@ -19,9 +19,9 @@ namespace Insights.Data.Snowflake.DataAccess
 
         public async Task<Dictionary<string, TenantFeature>> GetTenantKeyOrgIdMapAsync()
         {
-            string stagingDbName = "\"" + GetStagingDbName() + "\".\"DBO\".\"FEATURES\"";
+            string featuresTableName = "\"" + GetStagingDbName() + "\".\"DBO\".\"FEATURES\"";
             Dictionary<string, TenantFeature> tenantOrgIdMap = new();
-            string queryText = string.Format(Scripts.SnowflakeQueries.GET_ALL_TENANTKEY_ORGID, stagingDbName);
+            string queryText = string.Format(Scripts.SnowflakeQueries.GET_ALL_TENANTKEY_ORGID, featuresTableName);
             var reader = await snowflakeCommandManager.ReadCommandAsync(queryText);
 
             try
