@@ -129,8 +129,8 @@ namespace UiPath.Insights.Setup.ServiceAccess.Service
 
             try
             {
-                var existingApiResource = await clientService.GetClientByClientIdAsync(createClientCommand.ClientId);
-                if (existingApiResource != default)
+                var existingClient = await clientService.GetClientByClientIdAsync(createClientCommand.ClientId);
+                if (existingClient != default)
                 {
                     try
                     {
