@@ -10,8 +10,7 @@ namespace Util
         {
             var tagHash = StringHelper.CreateSha256Hash(content);
             var pos = Math.Abs(GenerateSha256Int(tagHash)) % tagHash.Length;
-            var signature = tagHash.Substring(pos) + tagHash.Substring(0, pos);
-            return signature;
+            return tagHash.Substring(pos) + tagHash.Substring(0, pos);
         }
 
         public static bool ValidateSignature(string signature, string content)

@@ -28,8 +28,7 @@ namespace Util.Telemetry
 
         public void TrackTrace(string message, SeverityLevel level = SeverityLevel.Information)
         {
-            LogLevel lvl = TelemetryConstants.ConvertToLogLevel(level);
-            logger.Log(lvl, message);
+            logger.Log(TelemetryConstants.ConvertToLogLevel(level), message);
         }
 
         public void TrackMetric(string name, double value)
