@@ -18,11 +18,11 @@ namespace InsightsProvisioning.Common
         public int ExponentialBackoffRetrySec { get; set; }
         public int NumRetries { get; set; }
         
-        public TransientErrorPolicy(ITelemetryClient telemetry, int requestTimeoutSeconds = 15, int exponentialBackoffRetrySet = 2, int numRetries = 3)
+        public TransientErrorPolicy(ITelemetryClient telemetry, int requestTimeoutSeconds = 15, int exponentialBackoffRetrySec = 2, int numRetries = 3)
         {
             this.telemetry = telemetry;
             this.RequestTimeoutSeconds = requestTimeoutSeconds;
-            this.ExponentialBackoffRetrySec = exponentialBackoffRetrySet;
+            this.ExponentialBackoffRetrySec = exponentialBackoffRetrySec;
             this.NumRetries = numRetries;
             this.policy = this.CreateExecutionPolicy();
         }
