@@ -44,9 +44,9 @@ namespace OrchestratorCommon.Orchestrator
                 }
 
                 var client = _orchClientFactory.GetSettingsClientAsync(url, tenantKey);
-                var timezone = await client.GetByIdAsync("Abp.Timing.TimeZone");
-                _telemetryClient.TrackTrace($"Timezone settings for tenantId {tenantKey} is {timezone}", SeverityLevel.Information);
-                timeZone = TZConvert.WindowsToIana(timezone.Value, "001");
+                var timezoneSetting = await client.GetByIdAsync("Abp.Timing.TimeZone");
+                _telemetryClient.TrackTrace($"Timezone settings for tenantId {tenantKey} is {timezoneSetting}", SeverityLevel.Information);
+                timeZone = TZConvert.WindowsToIana(timezoneSetting.Value, "001");
 
                 //Writing to InMemory Cache with short expiration
                 _cache.Set(GetTenantTimezoneCacheKey(tenantKey), timeZone, timezoneCacheOptions);
