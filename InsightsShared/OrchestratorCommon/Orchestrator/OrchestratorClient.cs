@@ -44,7 +44,7 @@ namespace OrchestratorCommon.Orchestrator
                 }
 
                 var client = _orchClientFactory.GetSettingsClientAsync(url, tenantKey);
-                var timezoneSetting = await client.GetByIdAsync("Abp.Timing.TimeZone");
+                var timezoneSetting = await client.GetByIdAsync(Constants.TIMEZONE_SETTING_KEY);
                 _telemetryClient.TrackTrace($"Timezone settings for tenantId {tenantKey} is {timezoneSetting}", SeverityLevel.Information);
                 timeZone = TZConvert.WindowsToIana(timezoneSetting.Value, "001");
 
@@ -64,13 +64,13 @@ namespace OrchestratorCommon.Orchestrator
 
         public async Task<int> GetOrchTenantIdAsync(string url, Guid tenantId)
         {
-            var tenant = await GetOrchTenantsAsync(url, tenantId, "Id");
+            var tenant = await GetOrchTenantsAsync(url, tenantId, Constants.TENANT_SELECT_KEY);
             return tenant?.Value?.FirstOrDefault()?.Id ?? -1;
         }
 
         public async Task<string> GetOrchTenantNameAsync(string url, Guid tenantId)
         {
-            var tenant = await GetOrchTenantsAsync(url, tenantId, "Name");
+            var tenant = await GetOrchTenantsAsync(url, tenantId, Constants.TENANT_SELECT_NAME);
             return tenant?.Value?.FirstOrDefault()?.Name ?? "";
         }
 

@@ -23,7 +23,7 @@ namespace OrchestratorCommon.Orchestrator.Factory
         {
             var httpClient = GetDefaultClient();
             var client = new SettingsClient(httpClient);
-            httpClient.DefaultRequestHeaders.Add("X-UIPATH-TenantGlobalId", tenantKey);
+            httpClient.DefaultRequestHeaders.Add(Constants.GLOBAL_TENANT_HEADER_NAME, tenantKey);
             client.BaseUrl = url;
             return client;
         }
@@ -46,7 +46,7 @@ namespace OrchestratorCommon.Orchestrator.Factory
 
         private HttpClient GetDefaultClient()
         {
-            var httpClient = _httpClientFactory.CreateClient("Orchestrator");
+            var httpClient = _httpClientFactory.CreateClient(Constants.ORCHESTRATOR_CLIENT_NAME);
             var timeoutValue = _configuration?["Orch:timeoutInSeconds"] != null ? int.Parse(_configuration["Orch:timeoutInSeconds"]) : ORCH_CLIENT_TIMEOUT_IN_SECOND;
             httpClient.Timeout = TimeSpan.FromSeconds(timeoutValue);            
             return httpClient;
