@@ -28,9 +28,9 @@ namespace InsightsPortal
         /// <param name="args">Process arguments.</param>
         public static void Main(string[] args)
         {
-            var configuration = CreateHostBuilder(args).Build();
+            var host = CreateHostBuilder(args).Build();
 
-            using (var scope = configuration.Services.CreateScope())
+            using (var scope = host.Services.CreateScope())
             {
                 var config = scope.ServiceProvider.GetRequiredService<IConfiguration>();
                 var logger = scope.ServiceProvider.GetRequiredService<ILogger<Program>>();
@@ -74,7 +74,7 @@ namespace InsightsPortal
                     context.Database.Migrate();
                 }
             }
-            configuration.Run();
+            host.Run();
         }
 
         /// <summary>
