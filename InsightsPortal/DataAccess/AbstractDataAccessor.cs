@@ -33,9 +33,9 @@ public abstract class AbstractDataAccessor : IDataAccessor
         var retryPolicy = Polly.Policy.Handle<DbException>(e => e.ErrorCode == 502)
             .Or<OperationCanceledException>()
             .WaitAndRetryAsync(MAX_RETRY, (retryAttempt) => TimeSpan.FromMilliseconds(RETRY_INIT_DELAY_IN_MS) * Math.Pow(2, retryAttempt),
-                (response, delay, retryCount, context) =>
+                (exception, delay, retryCount, context) =>
                 {
-                    _telemetryClient.TrackTrace($"Failed to execute with messsage: {response.Message} , next retry {retryCount} after {delay}", SeverityLevel.Warning);
+                    _telemetryClient.TrackTrace($"Failed to execute with messsage: {exception.Message} , next retry {retryCount} after {delay}", SeverityLevel.Warning);
                 }
             );
 

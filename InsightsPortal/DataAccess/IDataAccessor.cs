@@ -7,7 +7,7 @@ namespace InsightsPortal.DataAccess
     {
         Task<string> ExecuteQueryAsync(QueryCommand queryCommand);
 
-        Task<bool> ExecuteNonQueryAsync(QueryCommand queryCommands);
+        Task<bool> ExecuteNonQueryAsync(QueryCommand queryCommand);
     }
 }
 #nullable disable
