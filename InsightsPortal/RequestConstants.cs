@@ -17,7 +17,7 @@ namespace InsightsPortal
         public const string UserId = "UserId";
 
         /// <summary>The dashboard id that sets up a Looker user without opening a dashboard.</summary>
-        public const string DashboardPermissionLevel = "1";
+        public const string CreateUserDashboardId = "1";
     }
 
     public static class InsightsEntitlements

@@ -36,7 +36,7 @@ namespace InsightsPortal.Controllers
                     $"[{nameof(CopyDashboard)}] {HttpHeaders.AccountId}: {accountId}, {HttpHeaders.TenantId}: {tenantId}");
 
             var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, HttpContext,
-                RequestConstants.DashboardPermissionLevel, null, copyDashboardPayload.Language);
+                RequestConstants.CreateUserDashboardId, null, copyDashboardPayload.Language);
             if (lookerUserInfo == null)
             {
                 Response.StatusCode = 500;

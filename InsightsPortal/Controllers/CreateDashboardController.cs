@@ -46,7 +46,7 @@ namespace InsightsPortal.Controllers
                 $"] {HttpHeaders.AccountId}: {accountId}, {HttpHeaders.TenantId}: {tenantId}");
 
             var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId,
-                HttpContext.Request.HttpContext, RequestConstants.DashboardPermissionLevel, null, "en");
+                HttpContext.Request.HttpContext, RequestConstants.CreateUserDashboardId, null, "en");
             if (lookerUserInfo == null)
             {
                 Response.StatusCode = 500;

@@ -43,7 +43,7 @@ namespace InsightsPortal.Controllers
             this.telemetryClient.TrackTrace($"deleteDashboard: {HttpHeaders.AccountId}: {accountId}, " +
                 $"{HttpHeaders.TenantId}: {tenantId}");
             var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, HttpContext.Request.HttpContext,
-                RequestConstants.DashboardPermissionLevel, null, "en");
+                RequestConstants.CreateUserDashboardId, null, "en");
             if (lookerUserInfo == null)
             {
                 Response.StatusCode = 500;

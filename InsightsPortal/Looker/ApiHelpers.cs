@@ -222,7 +222,7 @@ namespace InsightsPortal.Looker
             string accountId,
             string tenantId,
             HttpContext context,
-            string dashboardId = "1",
+            string dashboardId = CreateUserDashboardId,
             string? timezone = null,
             string language = "en"
         )
