@@ -60,14 +60,11 @@ public abstract class AbstractDataAccessor : IDataAccessor
                 switch (executionType)
                 {
                     case ExecutionType.Reader:
-                        var reader = await command.ExecuteReaderAsync(tokenSource.Token);
-                        return reader;
+                        return await command.ExecuteReaderAsync(tokenSource.Token);
                     case ExecutionType.NonQuery:
-                        var rowUpdatedCount = await command.ExecuteNonQueryAsync(tokenSource.Token);
-                        return rowUpdatedCount;
+                        return await command.ExecuteNonQueryAsync(tokenSource.Token);
                     default:
-                        var rowReturned = await command.ExecuteScalarAsync(tokenSource.Token);
-                        return rowReturned;
+                        return await command.ExecuteScalarAsync(tokenSource.Token);
                 }
             });
 

@@ -110,9 +110,7 @@ WHERE
 
                 var queryCommand = _queryCommandFactory.CreateQueryCommand(QueryCommandType.Select, query);
                 var jsonResult = await _dataAccessor.ExecuteQueryAsync(queryCommand);
-                var customFieldsToUpdate = JsonConvert.DeserializeObject<List<CustomFieldsToUpdate>>(jsonResult);
-
-                return customFieldsToUpdate;
+                return JsonConvert.DeserializeObject<List<CustomFieldsToUpdate>>(jsonResult);
             }
             catch (Exception e)
             {

@@ -48,9 +48,7 @@ namespace InsightsPortal.JsonCustomFields
         public async Task<SortedDictionary<string, UserAttributeSet>> GetJsonAttributesIds(JsonObjectType objectType)
         {
             var userAttributes = await GetAllLookerUserAttributes();
-            var jsonAttributes = FilterJsonUserAttributes(userAttributes, objectType);
-
-            return jsonAttributes;
+            return FilterJsonUserAttributes(userAttributes, objectType);
         }
 
         public async Task UpdateLookerAttributes(List<JsonCustomField> customFields, string tenantId)

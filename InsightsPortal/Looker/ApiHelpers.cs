@@ -108,8 +108,7 @@ namespace InsightsPortal.Looker
 
             telemetryClient.TrackTrace("[embed/sso_url]: " + JsonConvert.SerializeObject(embedParams.Permissions));
 
-            var response = await portalClient.PostAsync<UrlResponse>(LookerCommon.ApiEndpoints.EmbedSsoUrl, embedParams);
-            return response;
+            return await portalClient.PostAsync<UrlResponse>(LookerCommon.ApiEndpoints.EmbedSsoUrl, embedParams);
         }
 
         public Dictionary<string, string> GetEmbedUrlQueryParams(UserSettings userSettings)
@@ -320,8 +319,7 @@ namespace InsightsPortal.Looker
             }
 
             telemetryClient.TrackTrace("[Copy Dashboard] Copy dashboard " + dashboardId + " to folder " + folderId);
-            var response = await portalClient.PostAsync<Dashboard>(LookerCommon.ApiEndpoints.CopyDashboard(dashboardId, folderId), null, accessToken, default, null, throwOnFailure, throwOnFailureReason);
-            return response;
+            return await portalClient.PostAsync<Dashboard>(LookerCommon.ApiEndpoints.CopyDashboard(dashboardId, folderId), null, accessToken, default, null, throwOnFailure, throwOnFailureReason);
         }
 
         public virtual async Task<LookerCommon.User?> SetEmbedUserPermissionsAsync(Guid internalUserId, EmbedUserInfo embedUserInfo, UserSettings userSettings, string accountId, string tenantId, string dashboardId)

@@ -270,9 +270,7 @@ namespace InsightsPortal.MetadataContext
             var queryResults = JsonConvert.DeserializeObject<List<JObject>>(results).ConvertAll(t => t["TOTAL_COUNT"].ToString());
 
 
-            bool metadataSet = queryResults.Count == 1 && queryResults[0] != "0";
-
-            return metadataSet;
+            return queryResults.Count == 1 && queryResults[0] != "0";
         }
 
         private async Task<List<string>> GetProcessNamesAsync(string tenantId)
@@ -367,9 +365,7 @@ namespace InsightsPortal.MetadataContext
             command.AddParameter(System.Data.DbType.String, metadataType); // MetadataType
             command.AddParameter(System.Data.DbType.Int32, payload.CustomFieldId); // CustomFieldId
 
-            var results = await _dataAccessor.ExecuteNonQueryAsync(command);
-
-            return results;
+            return await _dataAccessor.ExecuteNonQueryAsync(command);
         }
 
         public async Task<bool> DeleteCustomFieldAsync(string tenantId, MetadataType metadataType, int customFieldId)
@@ -383,9 +379,7 @@ namespace InsightsPortal.MetadataContext
             command.AddParameter(System.Data.DbType.String, tenantId); // TenantId
             command.AddParameter(System.Data.DbType.String, metadataType); // MetadataType
             command.AddParameter(System.Data.DbType.Int32, customFieldId); // CustomFieldId
-            var results = await _dataAccessor.ExecuteNonQueryAsync(command);
-
-            return results;
+            return await _dataAccessor.ExecuteNonQueryAsync(command);
         }
 
         private string GenerateQueryText(string queryConstant)
