@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Authentication;
 using System.Threading.Tasks;
-using SslSocketOptions = MailKit.Security.SecureSocketOptions;
+using MailKit.Security;
 
 namespace InsightsPortal.Email.Services
 {
@@ -37,7 +37,7 @@ namespace InsightsPortal.Email.Services
                     {
                         smtpClient.SslProtocols = Enum.Parse<SslProtocols>(_smtpServerConfig.TlsVersion, true);
                     }
-                    await smtpClient.ConnectAsync(_smtpServerConfig.Host, _smtpServerConfig.Port, SslSocketOptions.Auto);
+                    await smtpClient.ConnectAsync(_smtpServerConfig.Host, _smtpServerConfig.Port, SecureSocketOptions.Auto);
                     if ((_smtpServerConfig.EnableSsl || !string.IsNullOrEmpty(_smtpServerConfig.TlsVersion)) && !smtpClient.IsSecure)
                     {
                         throw new InvalidOperationException($"SMTP server {_smtpServerConfig.Host} offers no encryption");
