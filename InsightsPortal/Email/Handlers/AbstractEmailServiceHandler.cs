@@ -35,8 +35,7 @@ namespace InsightsPortal.Email.Handlers
                 return errorResult;
             }
 
-            var result = await SendEmail(sendEmailRequest, emailType);
-            return result;
+            return await SendEmail(sendEmailRequest, emailType);
         }
     }
 }

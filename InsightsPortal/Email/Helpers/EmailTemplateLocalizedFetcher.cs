@@ -20,8 +20,7 @@ namespace InsightsPortal.Email.Helpers
 
         public string GetTemplate(EmailTemplateConstants.EmailTemplateType emailTemplateType, string locale, out string templateFilePath)
         {
-            var templateFilePath_out = GetTemplateFilePath(emailTemplateType, locale);
-            templateFilePath = templateFilePath_out;
+            templateFilePath = GetTemplateFilePath(emailTemplateType, locale);
 
             // Try to fall back to default locale.
             if (!File.Exists(templateFilePath))

@@ -63,12 +63,12 @@ namespace InsightsPortal.Email.Services
         private MimeMessage TransferToMessage(SmtpEmail smtpEmail) 
         {
             MimeMessage message = new MimeMessage();
-            TextFormat TextFormat = smtpEmail.IsBodyHtml ? TextFormat.Html : TextFormat.Plain;
+            TextFormat textFormat = smtpEmail.IsBodyHtml ? TextFormat.Html : TextFormat.Plain;
 
             message.From.Add(new MailboxAddress(smtpEmail.FromName, _smtpServerConfig.FromEmail));
             message.To.Add(new MailboxAddress(smtpEmail.ToName, smtpEmail.ToAddress));
             message.Subject = smtpEmail.Subject;
-            message.Body = new TextPart(TextFormat){ Text = smtpEmail.Body };
+            message.Body = new TextPart(textFormat){ Text = smtpEmail.Body };
 
             return message;
         }
