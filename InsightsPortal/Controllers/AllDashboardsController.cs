@@ -65,7 +65,7 @@ namespace InsightsPortal.Controllers
             }
 
             // Step 1: Initialize Looker user
-            var lookerUserInfo = await this.apiHelpers.InitializeLookerUser(accountId: accountId, tenantId: tenantId, context: HttpContext, dashboardId: "1");
+            var lookerUserInfo = await this.apiHelpers.InitializeLookerUser(accountId: accountId, tenantId: tenantId, context: HttpContext, dashboardId: RequestConstants.CreateUserDashboardId);
             if (lookerUserInfo == null)
             {
                 telemetryClient.TrackTrace("[AllDashboardsController] Unable to get Looker userInfo", SeverityLevel.Error);

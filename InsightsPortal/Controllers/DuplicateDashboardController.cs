@@ -46,7 +46,7 @@ namespace InsightsPortal.Controllers
         public async Task<string> PostAsync([FromBody] DuplicateDashboardRequest payload, [FromHeader(Name = "X-UiPath-Internal-AccountId")] string accountId, [FromHeader(Name = "X-UiPath-Internal-TenantId")] string tenantId)
         {
             telemetryClient.TrackTrace($"[DuplicateDashboard] X-UiPath-Internal-AccountId: {accountId}, X-UiPath-Internal-TenantId: {tenantId}", SeverityLevel.Information);
-            var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, this.HttpContext, "1", null, payload.Language);
+            var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, this.HttpContext, RequestConstants.CreateUserDashboardId, null, payload.Language);
 
             if (lookerUserInfo?.PersonalFolderId == null)
             {

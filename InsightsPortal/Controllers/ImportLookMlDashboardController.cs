@@ -31,7 +31,7 @@ public class ImportLookMlDashboardController : Controller
     {
         telemetryClient.TrackTrace($"[{nameof(ImportLookMlDashboardController)}] X-UiPath-Internal-AccountId: {accountId}, X-UiPath-Internal-TenantId: {tenantId}");
 
-        var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, this.HttpContext, "1", null, payload.Language);
+        var lookerUserInfo = await apiHelpers.InitializeLookerUser(accountId, tenantId, this.HttpContext, RequestConstants.CreateUserDashboardId, null, payload.Language);
 
         if (lookerUserInfo == null)
         {
@@ -64,7 +64,7 @@ public class ImportLookMlDashboardController : Controller
         if (dashboardResponse is not { IsSuccess: true, Result: not null })
         {
             //Dashboard name collision error
-            if(dashboardResponse.Error?.ErrorCode == 56)
+            if(dashboardResponse.Error?.ErrorCode == ErrorCodes.ValidationFailed)
             {
                 Response.StatusCode = 400;
                 return apiHelpers.LogAndGetClientErrorResponse(ClientErrorCode.DashboardNameCollision,
