@@ -27,7 +27,7 @@ public class ImportLookMlDashboardController : Controller
 
     [HttpPost]
     [ApiExplorerSettings(GroupName = "Portal")]
-    public async Task<string> PostAsync([FromBody] ImportLookMleDashboardRequest payload, [FromHeader(Name="X-UiPath-Internal-AccountId")] string accountId, [FromHeader(Name="X-UiPath-Internal-TenantId")] string tenantId)
+    public async Task<string> PostAsync([FromBody] ImportLookMlDashboardRequest payload, [FromHeader(Name="X-UiPath-Internal-AccountId")] string accountId, [FromHeader(Name="X-UiPath-Internal-TenantId")] string tenantId)
     {
         telemetryClient.TrackTrace($"[{nameof(ImportLookMlDashboardController)}] X-UiPath-Internal-AccountId: {accountId}, X-UiPath-Internal-TenantId: {tenantId}");
 
@@ -88,7 +88,7 @@ public class ImportLookMlDashboardController : Controller
 
 }
 
-public class ImportLookMleDashboardRequest
+public class ImportLookMlDashboardRequest
 {
     [JsonProperty("id")]
     public string Id {get; set;}
