@@ -127,7 +127,7 @@ namespace InsightsPortal.Controllers
 
                         telemetryClient.TrackTrace($"Temp folder already exists. Attempting to delete and recreate it.", SeverityLevel.Information);
                         await DeleteTempFolderAsync(matchingFolders[0].Id, throwOnFailure: true);
-                        var createFolderResult2 = await _portalLookerClient.PostAsync<Folder>(ApiEndpoints.Folders, new Folder()
+                        var recreateFolderResult = await _portalLookerClient.PostAsync<Folder>(ApiEndpoints.Folders, new Folder()
                         {
                             Name = TEMP_FOLDER_NAME,
                             ParentId = lookerUserInfo.PersonalFolderId
@@ -135,7 +135,7 @@ namespace InsightsPortal.Controllers
                         throwOnFailure: true,
                         throwOnFailureReason: $"Failed to re-create temp folder with name {TEMP_FOLDER_NAME} for user" +
                                                                 $" {userId} with personal folder {lookerUserInfo.PersonalFolderId} after deletion");
-                        tempFolder = createFolderResult2.Result;
+                        tempFolder = recreateFolderResult.Result;
                     }
                     else
                     {
@@ -158,23 +158,23 @@ namespace InsightsPortal.Controllers
                 telemetryClient.TrackTrace($"Dashboard {payload.DashboardId} copied to temp folder. New id:  {copiedDashboard.Id}.", SeverityLevel.Verbose);
 
                 // Rename the copied dashboard.
-                var moveDashboardResult = await _portalLookerClient.PatchAsync<Dashboard>(
+                var renameDashboardResult = await _portalLookerClient.PatchAsync<Dashboard>(
                     ApiEndpoints.DashboardWithId(copiedDashboard.Id),
                     new Dashboard { Id = copiedDashboard.Id, Title = payload.Title, FolderId = tempFolder.Id },
                     userAccessToken,
                     throwOnFailure: true,
                     throwOnFailureReason: $"Error renaming dashboard {copiedDashboard.Id} to name {payload.Title}");
-                copiedDashboard = moveDashboardResult.Result;
+                copiedDashboard = renameDashboardResult.Result;
 
                 telemetryClient.TrackTrace($"Dashboard {copiedDashboard.Id} renamed.", SeverityLevel.Verbose);
 
                 // Move the renamed dashboard to the destination folder.
-                var moveDashboardResult2 = await _portalLookerClient.PatchAsync<Dashboard>(
+                var moveDashboardResult = await _portalLookerClient.PatchAsync<Dashboard>(
                     ApiEndpoints.MoveDashboard(copiedDashboard.Id, destFolderId),
                     accessToken: userAccessToken,
                     throwOnFailure: true,
                     throwOnFailureReason: $"Error moving dashboard {copiedDashboard.Id} to folder {destFolderId}");
-                var movedDashboard = moveDashboardResult2.Result;
+                var movedDashboard = moveDashboardResult.Result;
 
                 telemetryClient.TrackTrace($"Dashboard {copiedDashboard.Id} moved back to personal folder. New id: {movedDashboard.Id}.", SeverityLevel.Verbose);
 
