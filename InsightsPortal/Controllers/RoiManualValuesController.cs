@@ -114,19 +114,19 @@ namespace InsightsPortal.Controllers
             if (Enum.TryParse(metadataType, out MetadataType mtType) && Enum.IsDefined(mtType))
             {
                 string cacheKey = GetMetadataSetFlagCacheKey(tenantId, mtType);
-                bool willBeSetCache = _cache.TryGetValue(cacheKey, out bool willBeSet);
-                if (!willBeSetCache)
+                bool isCached = _cache.TryGetValue(cacheKey, out bool isSet);
+                if (!isCached)
                 {
                     _telemetryClient.TrackTrace($"PortalCache miss. Checking IsMetadataSet on snowflake for {tenantId}: {metadataType}", Microsoft.ApplicationInsights.DataContracts.SeverityLevel.Information);
-                    willBeSet = await _metadataHandler.IsMetadataSetAsync(tenantId, mtType);
-                    if (willBeSet)
+                    isSet = await _metadataHandler.IsMetadataSetAsync(tenantId, mtType);
+                    if (isSet)
                     {
                         _cache.Set(cacheKey, true, LongTimeCacheEntryOptions);
                     }
                 }
 
                 Response.StatusCode = StatusCodes.Status200OK;
-                return Content(InsightsResponseHandler.BuildClientSuccessResponse(willBeSet));
+                return Content(InsightsResponseHandler.BuildClientSuccessResponse(isSet));
             }
 
             Response.StatusCode = StatusCodes.Status400BadRequest;
