@@ -43,9 +43,7 @@ namespace InsightsPortal.Controllers
                     ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            var processCustomFieldsResponse = await GetMetadata(tenantId, JsonObjectType.ROBOTLOG);
-
-            return processCustomFieldsResponse;
+            return await GetMetadata(tenantId, JsonObjectType.ROBOTLOG);
         }
 
         [HttpGet]
@@ -63,9 +61,7 @@ namespace InsightsPortal.Controllers
                     ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            var queueCustomFieldsResponse = await GetMetadata(tenantId, JsonObjectType.QUEUE);
-
-            return queueCustomFieldsResponse;
+            return await GetMetadata(tenantId, JsonObjectType.QUEUE);
 
         }
 
@@ -84,9 +80,7 @@ namespace InsightsPortal.Controllers
                     ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            var processCustomFieldsResponse = await UpdateMetadata(payload, tenantId, JsonObjectType.ROBOTLOG);
-
-            return processCustomFieldsResponse;
+            return await UpdateMetadata(payload, tenantId, JsonObjectType.ROBOTLOG);
         }
 
         [HttpPost]
@@ -104,9 +98,7 @@ namespace InsightsPortal.Controllers
                     ClientErrorCode.PermissionsUserUnauthorized));
             }
 
-            var queueCustomFieldsResponse = await UpdateMetadata(payload, tenantId, JsonObjectType.QUEUE);
-
-            return queueCustomFieldsResponse;
+            return await UpdateMetadata(payload, tenantId, JsonObjectType.QUEUE);
         }
 
         private async Task<ActionResult> UpdateMetadata(List<UIJsonObject> payload, string tenantId, JsonObjectType objectType)
@@ -133,10 +125,8 @@ namespace InsightsPortal.Controllers
         {
             var userId = (string)Request.HttpContext.Items[RequestConstants.UserId];
 
-            var isAuthorized = await _authorizationHelper.IsAuthorizedAsync(accountId, tenantId, new System.Guid(userId),
+            return await _authorizationHelper.IsAuthorizedAsync(accountId, tenantId, new System.Guid(userId),
                 "insights:management:edit");
-
-            return isAuthorized;
         }
     }
 }

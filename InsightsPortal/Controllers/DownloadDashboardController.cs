@@ -141,10 +141,9 @@ namespace InsightsPortal.Controllers
 
             var taskResult = await policy.ExecuteAsync(async () =>
              {
-                 var result = await _portalLookerClient.GetAsync<CreateRenderTaskResponse>(
+                 return await _portalLookerClient.GetAsync<CreateRenderTaskResponse>(
                          ApiEndpoints.RenderTask(taskId)
                      );
-                 return result;
              });
 
             stopwatch.Stop();
