@@ -16,7 +16,6 @@ using System.Security.Principal;
 using System.Threading.Tasks;
 using Util;
 using PermissionService.Exceptions;
-using PermissionService.SecurityFramework;
 using Util.Telemetry;
 using Microsoft.ApplicationInsights.DataContracts;
 using System.Diagnostics;

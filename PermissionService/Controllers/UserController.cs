@@ -11,7 +11,6 @@ using Microsoft.Extensions.Configuration;
 using PermissionService.Model;
 using PermissionService.Dto;
 using System.Collections.Generic;
-using PermissionService.UiPathEntityFramework;
 using PermissionService.Exceptions;
 using Util.Telemetry;
 using PermissionService.Directory;

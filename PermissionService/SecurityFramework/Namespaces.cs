@@ -1,18 +1,4 @@
-// Namespaces that callers import but use nothing from (005's controllers; 007's AllDashboardsController: Models).
-namespace PermissionService.SecurityFramework
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace PermissionService.UiPathEntityFramework
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
+// A namespace that the portal's AllDashboardsController imports but uses nothing from.
 namespace PermissionService.Models
 {
     internal static class NamespaceMarker
