@@ -15,7 +15,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using PermissionService.Dto;
-using PermissionService.Models;
 
 namespace InsightsPortal.Controllers
 {
