@@ -53,9 +53,7 @@ namespace PermissionService.Controllers
         [PolicyAuthorize(new[] { "insights:management:view" }, ResourcePath = "role", AuthenticationSchemes = "Bearer")]
         public async Task<ActionResult<IEnumerable<RoleDto>>> GetRolesJwt([FromHeader(Name = "X-UiPath-Internal-AccountId")] Guid organizationId, [FromHeader(Name = "X-UiPath-Internal-TenantId")] Guid tenantId)
         {
-            var value = await GetRoles(organizationId, tenantId);
-            return value;
-            
+            return await GetRoles(organizationId, tenantId);
         }
         
         [HttpGet("{organizationId}/{tenantId}", Name = nameof(GetRoles))]
