@@ -47,12 +47,12 @@ namespace PermissionService
 
                     foreach (string action in attribute.Actions)
                     {
-                        foreach (IPermissionChecker _checker in _authCheckers)
+                        foreach (IPermissionChecker checker in _authCheckers)
                         {
-                            bool isGranted = await _checker.IsGrantedAsync(userId, action, resource);
+                            bool isGranted = await checker.IsGrantedAsync(userId, action, resource);
                             if (!isGranted)
                             {
-                                _telemetry.TrackTrace($"User '{userId}' is not authorized for '{action}' on '{resource}' as determined by '{_checker}'", SeverityLevel.Warning);
+                                _telemetry.TrackTrace($"User '{userId}' is not authorized for '{action}' on '{resource}' as determined by '{checker}'", SeverityLevel.Warning);
                                 context.Fail();
                                 return;
                             }
