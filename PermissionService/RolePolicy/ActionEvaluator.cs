@@ -8,12 +8,12 @@ namespace PermissionService.RolePolicy
         /// <summary>
         /// Evaluate if a Role's action list contains the target action
         /// </summary>
-        /// <param name="action">Action IList extracted from Role</param>
+        /// <param name="actions">Action IList extracted from Role</param>
         /// <param name="targetAction">Target Action for Role to validate</param>
         /// <returns>true if action matches</returns>
-        public static bool EvaluateAction(IList<string> action, string targetAction)
+        public static bool EvaluateAction(IList<string> actions, string targetAction)
         {
-            return action.Any(a => PrefixEvaluator.IsPrefixOf(a, targetAction));
+            return actions.Any(a => PrefixEvaluator.IsPrefixOf(a, targetAction));
         }
     }
 }
